@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+namespace obbevan
+{
+    public partial class IncomeIcon : UserControl
+    {
+        /// <summary>
+        /// Income icon; everything it shows comes from its XAML.
+        /// </summary>
+        public IncomeIcon()
+        {
+            InitializeComponent();
+        }
+    }
+}
