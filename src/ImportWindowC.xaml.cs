@@ -9,7 +9,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Navigation;
 
 using System.Windows.Threading;
-using FreeMoneyGuard;
 
 
 namespace obbevan

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
 using Microsoft.Windows.Controls;
-using Microsoft.Windows.Controls.Primitives;
 
 
 namespace obbevan

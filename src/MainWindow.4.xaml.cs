@@ -17,68 +17,6 @@ namespace obbevan
 {
     public partial class MainWindow : System.Windows.Window
     {
-        #region INICJALIZACJA ZMIENNYCH
-        //------------------------------------------------------
-
-        // do odczytu i zapisu pliku z polożeniem i wielkością okna programu
-        private double thisHeightSave = 0;
-        private double thisWidthSave = 0;
-        private double thisTopSave = 0;
-        private double thisLeftSave = 0;
-        private WindowState thisWindowStateSave = WindowState.Normal;
-
-        public static bool needUpdate = false;                  // zmienna informująca czy należy updotować dane w oknach z danymi
-        private bool IsStartWinLoop = false;                    // zmienna informující o tym czy nastąpiła jedna pętla ładowania okno StartingWindow       
-        private int needBackup = 0;                             // informuje, czy należy odtworzyć backup
-        private bool saveload = false;
-
-        public static bool ShowTransactionsInCalendar = true;   // Opcja - pokazywanie w kalendarzu transakcji (nie tylko zdarzeń)
-        public static bool ShowEventsInCalendar = true;         // Opcja - pokazywanie w kalendarzu zdarzeń (nie tylko transakcji)
-
-        private string documentFileName = "";                   // nazwa pliku do odczytu, zapisania
-        private string sampleFileName = "";                     // nazwa pliku do odczytu (załadowania) - przykładowego
-        private string startSetupFileName = "";                 // start setup file name
-        private string documentExtension = "";                  // rozszerzenie pliku
-        private string regTextInWindowTitle = "";               // tekst dodatkowy w tytule głównego okna - tekst rejestracji
-        private string programNameInWindowTitle = "";           // nazwa programu w tytule głównego okna
-
-        // Opcje zapisane przez WinSettings w ustawieniach bieżącego użytkownika (tryb zwykły)
-        // Opcje zapisane jako binary w pliku startSetupFileName, przy programie (tryb portable)
-
-        public static string ProgramVersionNumber = "";
-
-        public static bool isPortableMode = true;                                  // opcja działania w trybie przenośnym, portable - specjalnie przygotowana wersja "mini exe" na 20MB
-        public static string programFolderName = "MoneyGuard";                     // Foldery w których są przechowywane odczyty i zapisy i opcje programu, startsetup
-
-        public static Dictionary<string, string> Lang = new Dictionary<string, string>();
-
-        public static bool NeedDocumentSave = false;
-        public static bool CanLoadDocument = false;
-        public static bool IsPasswordOK = false;
-        public static bool CanOpenWithoutPassword = true;
-        public static bool SaveTransactionsfromSaveBackups = false;
-
-        public static ObservableCollection<Transact> Transactions = new ObservableCollection<Transact>();                  // Rejestr transakcji
-        public static ObservableCollection<TransactT> TransactionsT = new ObservableCollection<TransactT>();              // Rejestr transakcji transferowych
-        public static ObservableCollection<TransCat> TransCategories = new ObservableCollection<TransCat>();               // Katagorie i subkategorie 
-        public static ObservableCollection<Recurrence> Recurrences = new ObservableCollection<Recurrence>();               // Rejestr cyklicznych transakcji
-        public static ObservableCollection<Currency> Currencies = new ObservableCollection<Currency>();                    // Waluty
-        public static ObservableCollection<ExchangeRate> ERates = new ObservableCollection<ExchangeRate>();                // Kursy wymiany walut
-        public static ObservableCollection<Account> Accounts = new ObservableCollection<Account>();                       // Ewidencja (lista) kont
-        public static ObservableCollection<Payee> Payees = new ObservableCollection<Payee>();                              // Ewidencja (lista) płatników
-        
-        public static ObservableCollection<Limit> Limits = new ObservableCollection<Limit>();                              // Limity kategorii w obrębie konta lub dla wszystkich kont
-        public static ObservableCollection<Event> Events = new ObservableCollection<Event>();                              // Rejestr zdarzeń
-        public static ObservableCollection<string> EventCategories = new ObservableCollection<string>();                   // Rodzaje zdarzeń
-        public static int OptDefCurrency = 958;     // Numer EURO "958", (PLN "985");                                   // Domyślna waluta w opcjach programu
-        public static string docPW = "";                                                                                // Dokument - password
-        // Dokument - parametry wolne
-        public static bool ReservedDocumentBoolParam3 = false;
-        public static bool ReservedDocumentBoolParam4 = false;
-        public static bool ReservedDocumentBoolParam5 = false;
-        public static int ReservedDocumentIntParam5 = 0;
-        //------------------------------------------------------
-        #endregion INICJALIZACJA ZMIENNYCH
 
         #region FUNKCJE
 

@@ -1,14 +1,11 @@
-using System.Data.SQLite;
 using System.Management;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.DataVisualization.Charting;
-using System.Windows.Controls.DataVisualization.Charting.MouseGestures;
 using System.Windows.Interop;
 using System.Data.SqlClient;
 using Microsoft.Win32;
 using Microsoft.Windows.Controls;
-using obbevan.Database_Stuff;
 namespace obbevan
 {
     public partial class MainWindow : Window

@@ -11,7 +11,6 @@ using System.Windows.Threading;
 using System.Reflection;
 using System.Printing;
 using System.Windows.Xps.Packaging;
-using Xceed.Wpf.Toolkit;
 
 
 namespace obbevan

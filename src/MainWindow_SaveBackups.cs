@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.IO;
 using System.Windows.Interop;
 using System.Linq.Expressions;
-using WPFToolkit.Extended.Command;
 using System.Windows.Threading;
 using System.Windows.Xps;
 using System.Reflection;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Interop;
 using System.Linq.Expressions;
-using WPFToolkit.Extended.Command;
 using System.Windows.Threading;
 using System.Windows.Xps;
 using Microsoft.Win32;

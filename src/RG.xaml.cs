@@ -4,27 +4,6 @@ using System.Windows.Input;
 
 namespace obbevan
 {
-    /// <summary>
-    /// Holds one row of a yearly table with an age, additions, interest, a rate and a balance; the
-    /// constructor copies each argument to its property unchanged.
-    /// </summary>
-    public class RetirementData
-    {
-        public RetirementData(int age, decimal asavings, decimal interest, decimal rir, decimal balance)
-        {
-            Age = age;
-            Additions = asavings;
-            Interest = interest;
-            RIR = rir;
-            Balance = balance;
-        }
-        public int Age { get; set; }
-        public decimal Additions { get; set; }
-        public decimal Interest { get; set; }
-        public decimal RIR { get; set; }
-        public decimal Balance { get; set; }
-    }
-
     public partial class RG : Window
     {
         /// <summary>

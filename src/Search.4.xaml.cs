@@ -64,10 +64,10 @@ namespace obbevan {
                 // These are reset before the dialog opens so that closing or cancelling it leaves
                 // duplicateSpecOK false. In that case nothing is added. Values left over from an
                 // earlier duplicate cannot leak into this one.
-                this.duplicateSpecOK = false;
-                this.duplicateRemindChange = false;
-                this.duplicateVoidChange = false;
-                this.duplicateShowChange = false;
+                Search.duplicateSpecOK = false;
+                Search.duplicateRemindChange = false;
+                Search.duplicateVoidChange = false;
+                Search.duplicateShowChange = false;
                 int num4 = 0;
                 int num5 = 0;
                 int num6 = 0;
@@ -113,7 +113,7 @@ namespace obbevan {
                 // Type 1 opens the dialog for transactions. The events handler uses 3.
                 duplicateSpecC.duplicateSpecWinType = 1;
                 duplicateSpecC.ShowDialog();
-                if (this.duplicateSpecOK) {
+                if (Search.duplicateSpecOK) {
                     // New transactions are only appended to the end of MainWindow.Transactions.
                     // That leaves the Trans indices held by TransConn pointing at the same entries
                     // while both loops run. Sorting is left until after the loops for this reason,
@@ -133,20 +133,20 @@ namespace obbevan {
                                 // if the user changed that flag, otherwise the source
                                 // transaction's value is kept. For example, changing only Void
                                 // copies Remind and Show from each source as they were.
-                                if (this.duplicateRemindChange) {
-                                    remind2 = this.duplicateRemind;
+                                if (Search.duplicateRemindChange) {
+                                    remind2 = Search.duplicateRemind;
                                 } else {
                                     remind2 = MainWindow.Transactions[transConnection2.Trans].Remind;
                                 }
                                 bool b2;
-                                if (this.duplicateVoidChange) {
-                                    b2 = this.duplicateVoid;
+                                if (Search.duplicateVoidChange) {
+                                    b2 = Search.duplicateVoid;
                                 } else {
                                     b2 = this.StringToBool(MainWindow.Transactions[transConnection2.Trans].StrforBool, 0);
                                 }
                                 bool b3;
-                                if (this.duplicateShowChange) {
-                                    b3 = this.duplicateShow;
+                                if (Search.duplicateShowChange) {
+                                    b3 = Search.duplicateShow;
                                 } else {
                                     b3 = this.StringToBool(MainWindow.Transactions[transConnection2.Trans].StrforBool, 1);
                                 }
@@ -156,7 +156,7 @@ namespace obbevan {
                                 // of the filter.
                                 MainWindow.Transactions.Add(new Transact(MainWindow.Transactions[transConnection2.Trans].IE
                                     , MainWindow.Transactions[transConnection2.Trans].Name, MainWindow.Transactions[transConnection2.Trans].Price
-                                    , this.duplicateSpecDate, MainWindow.Transactions[transConnection2.Trans].Category, MainWindow.Transactions[transConnection2.Trans].SubCategory
+                                    , Search.duplicateSpecDate, MainWindow.Transactions[transConnection2.Trans].Category, MainWindow.Transactions[transConnection2.Trans].SubCategory
                                     , MainWindow.Transactions[transConnection2.Trans].Account, MainWindow.Transactions[transConnection2.Trans].Note
                                     , MainWindow.Transactions[transConnection2.Trans].RTransNo, remind2, MainWindow.Transactions[transConnection2.Trans].Payee, MainWindow.Transactions[transConnection2.Trans].Spender
                                     , this.BoolToString2(b2, b3)
@@ -317,7 +317,7 @@ namespace obbevan {
                 // For events the dialog is shown before the selection is read. Nothing changes
                 // unless duplicateSpecOK comes back true.
                 duplicateSpecC.ShowDialog();
-                if (this.duplicateSpecOK) {
+                if (Search.duplicateSpecOK) {
                     int num3 = 0;
                     var eventEnumerator = MainWindow.Events.GetEnumerator();
                     while (eventEnumerator.MoveNext()) {
@@ -335,7 +335,7 @@ namespace obbevan {
                             TransConnection transConnection = connEnumerator.Current;
                             if ((decimal)num4 == transConnection.List) {
                                 MainWindow.Events.Add(new Event(MainWindow.Events[transConnection.Trans].Subject
-                                    , new DateTime(this.duplicateSpecDate.Year, this.duplicateSpecDate.Month, this.duplicateSpecDate.Day
+                                    , new DateTime(Search.duplicateSpecDate.Year, Search.duplicateSpecDate.Month, Search.duplicateSpecDate.Day
                                     , MainWindow.Events[transConnection.Trans].Date_Time.Hour, MainWindow.Events[transConnection.Trans].Date_Time.Minute, MainWindow.Events[transConnection.Trans].Date_Time.Second)
                                     , MainWindow.Events[transConnection.Trans].Category, MainWindow.Events[transConnection.Trans].Priority, MainWindow.Events[transConnection.Trans].Note, MainWindow.Events[transConnection.Trans].Where, MainWindow.Events[transConnection.Trans].AttachedFiles, MainWindow.Events[transConnection.Trans].Links));
                             }

@@ -12,7 +12,6 @@ using Microsoft.Windows.Controls;
 
 using System.Windows.Threading;
 using System.Windows.Documents;
-using Microsoft.Windows.Controls.Primitives;
 
 
 namespace obbevan

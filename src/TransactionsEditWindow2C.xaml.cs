@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Windows.Resources;
 using System.Data.SqlClient;
 using Microsoft.Win32;
@@ -14,7 +13,6 @@ using System.Xml.Schema;
 using System.Windows.Threading;
 using System.Windows.Markup;
 using System.Linq;
-using Vit.WPF.DatePickers;
 using MessageBox = Microsoft.Windows.Controls.MessageBox;
 
 namespace obbevan {

@@ -12,7 +12,6 @@ using System.Windows.Threading;
 
 using Microsoft.Windows.Controls;
 
-using Indicators;
 
 namespace obbevan
 {

@@ -21,7 +21,6 @@ using Microsoft.Win32;
 using DataGrid = System.Windows.Controls.DataGrid;
 using System.Windows.Controls.DataVisualization;
 using System.Windows.Controls.DataVisualization.Charting;
-using FreeMoneyGuard.Resources;
 
 #endregion
 
@@ -409,7 +408,7 @@ namespace obbevan
                 if (pfCalendar.Visibility == Visibility.Visible)
                 {
                     if (DisplayedCalendarItems < 2)
-                        DisplayedCalendarItems = DisplayedCalendarItems + 1;
+                        DisplayedCalendarItems = (byte)(DisplayedCalendarItems + 1);
                     else
                         DisplayedCalendarItems = 0;
                     btnGenerateCal_Click(this, null);

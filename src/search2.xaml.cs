@@ -26,14 +26,6 @@ namespace obbevan
 
         private List<String> nameList = new List<String>();
         private List<string> nameListEvent = new List<string>();
-        /// <summary>
-        /// Static, so results stay across window instances; the tab choice on load reads their
-        /// counts after the searches have run.
-        /// </summary>
-        public static ObservableCollection<Transact> ResultTransactions = new ObservableCollection<Transact>();
-        public static ObservableCollection<Event> ResultEvents = new ObservableCollection<Event>();
-        public static ObservableCollection<Account> ResultAccounts = new ObservableCollection<Account>();
-        public static ObservableCollection<Payee> ResultPayees = new ObservableCollection<Payee>();
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
