@@ -8,6 +8,12 @@ namespace obbevan
     {
         #region Constant variables
 
+        // Category types as TransCat.CategoryType holds them: 0 income, 1 expense.
+        public static class CatType
+        {
+            public const byte Outlay = 1;
+        }
+
         #region Version info and web sites
         /// <summary>
         /// These values are static fields on the partial MainWindow class, so every window instance

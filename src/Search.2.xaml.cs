@@ -12,7 +12,6 @@ namespace obbevan
     using System.Xml.Linq;
     using Microsoft.Win32;
     using System.Drawing;
-    using DataStorageNS;
 
     public partial class Search : Window
         {

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace obbevan
+{
+    public partial class TransferIconGray : UserControl
+    {
+        /// <summary>
+        /// Calendar day icon; everything it shows comes from its XAML.
+        /// </summary>
+        public TransferIconGray()
+        {
+            InitializeComponent();
+        }
+    }
+}
