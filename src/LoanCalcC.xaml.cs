@@ -217,6 +217,16 @@ namespace obbevan
         // Calculate data, load into lists
         private void CalculateData()
         {
+            //Show monthly payment in results
+            tblockMPayment.Text = StringToCurrency(CalculateData(LAmount, Ra, Rm, FPYear, LTerm, Loans, Balances));
+        }
+
+        /// <summary>
+        /// Fills Loans with the monthly schedule and Balances with the yearly totals, and returns
+        /// the monthly payment. Static, so MortgageCalcC computes its schedule with it too.
+        /// </summary>
+        internal static decimal CalculateData(decimal LAmount, decimal Ra, decimal Rm, int FPYear, int LTerm, List<LoanData> Loans, List<YearData> Balances)
+        {
             int MonthsCount = 0;
 
             Loans.Clear();
@@ -241,9 +251,6 @@ namespace obbevan
                 // evenly: 50000 over 180 months is about 277.78.
                 MPayment = LAmount / Convert.ToDecimal(MonthsCount);
             }
-
-            //Show monthly payment in results
-            tblockMPayment.Text = StringToCurrency(MPayment);
 
             //Calculate first month
             Loans.Add(new LoanData(FPYear, 1, MPayment - LAmount * (Rm-1), LAmount * (Rm-1), LAmount - (MPayment - LAmount * (Rm - 1))));
@@ -282,6 +289,7 @@ namespace obbevan
                 lastYearInterest = lastYearInterest + Loans[Loans.Count - (y+1)].Interest;
             }
             Balances.Add(new YearData(Loans[Loans.Count - 1].Year, lastYearPrincipal, lastYearInterest, Loans[Loans.Count - 1].Balance));
+            return MPayment;
         }
 
         // Load the data into the gridview

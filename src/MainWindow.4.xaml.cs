@@ -486,7 +486,7 @@ namespace obbevan
                 {
                     if (!isPortableMode) // opcja działania w trybie portable - specjalnie przygotowana wersja "mini exe" na 20MB
                     {
-                        documentFileName = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\" + programFolderName + "\\" + sampleFileName;
+                        documentFileName = sampleFileName;
                     }
                     this.WindowState = WindowState.Maximized;
                 }

@@ -267,10 +267,6 @@ namespace obbevan
         internal TextBlock tblockDailyRunBal;
         internal Grid gridChart;
         internal Viewbox viewbox;
-        /// <summary>
-        /// LAxis0 and LAxisX are created as separate axes for Chart0 but are not attached to it in
-        /// this method.
-        /// </summary>
         internal Chart Chart0;
         internal LinearAxis LAxis0;
         internal LinearAxis LAxisX;
@@ -296,13 +292,15 @@ namespace obbevan
         internal Button btnSearch;
 
         /// <summary>
-        /// Builds every named element, sets its Name to match its field, and subscribes its
-        /// handlers. Only LayoutRootMain becomes the window's Content here. The other elements are
-        /// created and wired in this method but are not placed under it. A field that is read
-        /// before this runs is still null.
+        /// Builds every named element, sets its Name to match its field, subscribes its handlers
+        /// and places it under LayoutRootMain, the window's Content. A field that is read before
+        /// this runs is still null.
         /// </summary>
         private void InitializeComponent()
         {
+            // BeginInit/EndInit as the XAML loader does, so Initialized is raised at the end of
+            // this method.
+            BeginInit();
             PFWindow = this;
             PFWindow.Closing += Window_Closing;
             PFWindow.Loaded += Window_Loaded;
@@ -320,26 +318,28 @@ namespace obbevan
             CM.Click += calendarHeader_Click;
             gridCalendarTitle = new Grid { Name = "gridCalendarTitle" };
             borderTitleCal = new Border { Name = "borderTitleCal" };
-            btnTitleCalPrev = new Button { Name = "btnTitleCalPrev" };
+            btnTitleCalPrev = new Button { Name = "btnTitleCalPrev", Content = "<" };
             btnTitleCalPrev.Click += btnTitleCalPrev_Click;
             lblSelectedMonth = new Label { Name = "lblSelectedMonth" };
-            btnTitleCalNext = new Button { Name = "btnTitleCalNext" };
+            btnTitleCalNext = new Button { Name = "btnTitleCalNext", Content = ">" };
             btnTitleCalNext.Click += btnTitleCalNext_Click;
-            btnCalReduce = new Button { Name = "btnCalReduce" };
+            btnCalReduce = new Button { Name = "btnCalReduce", Content = "-" };
             btnCalReduce.Click += btnCalReduce_Click;
-            btnCalExpand = new Button { Name = "btnCalExpand" };
+            btnCalExpand = new Button { Name = "btnCalExpand", Content = "+" };
             btnCalExpand.Click += btnCalExpand_Click;
             borderTitleStat = new Border { Name = "borderTitleStat" };
             lblSelectedMonthStat = new Label { Name = "lblSelectedMonthStat" };
             borderTitleRep = new Border { Name = "borderTitleRep" };
             lblSelectedMonthRep = new Label { Name = "lblSelectedMonthRep" };
-            btnReduce = new Button { Name = "btnReduce" };
+            btnReduce = new Button { Name = "btnReduce", Content = "-" };
             btnReduce.Click += btnReduce_Click;
-            btnExpand = new Button { Name = "btnExpand" };
+            btnExpand = new Button { Name = "btnExpand", Content = "+" };
             btnExpand.Click += btnExpand_Click;
             pfCalendar = new CalendarUC { Name = "pfCalendar" };
+            pfCalendar.IsVisibleChanged += pfCalendar_IsVisibleChanged;
             pfStatistics = new Statistics2 { Name = "pfStatistics" };
             pfReports = new Reports { Name = "pfReports" };
+            pfReports.Loaded += pfReports_Loaded;
 
             menuMain = new Menu { Name = "menuMain" };
             mmFile = new MenuItem { Name = "mmFile" };
@@ -357,12 +357,12 @@ namespace obbevan
             mmSaveCal.Click += mmSaveCal_Click;
             mmPrintCal = new MenuItem { Name = "mmPrintCal" };
             mmPrintCal.Click += mmPrintCal_Click;
-            mmOpenMobile = new MenuItem { Name = "mmOpenMobile" };
+            mmOpenMobile = new MenuItem { Name = "mmOpenMobile", Header = "Open mobile document..." };
             mmOpenMobile.Click += mmOpenMobile_Click;
-            mmExportMobile = new MenuItem { Name = "mmExportMobile" };
+            mmExportMobile = new MenuItem { Name = "mmExportMobile", Header = "Export to mobile document..." };
             mmExportMobile.Click += mmExportMobile_Click;
-            mmRecent = new MenuItem { Name = "mmRecent" };
-            mmRecentEmpty = new MenuItem { Name = "mmRecentEmpty" };
+            mmRecent = new MenuItem { Name = "mmRecent", IsEnabled = false };
+            mmRecentEmpty = new MenuItem { Name = "mmRecentEmpty", IsEnabled = false };
             mmRecentEmpty.Click += mmRecentEmpty_Click;
             mmRestoreBackup = new MenuItem { Name = "mmRestoreBackup" };
             mmRestoreBackup.Click += mmRestoreBackup_Click;
@@ -396,9 +396,9 @@ namespace obbevan
             mmvMLimits.Click += mmvMLimits_Click;
             mmvMStatistic = new MenuItem { Name = "mmvMStatistic" };
             mmvMStatistic.Click += mmvMStatistic_Click;
-            mmToolbar = new MenuItem { Name = "mmToolbar" };
+            mmToolbar = new MenuItem { Name = "mmToolbar", IsChecked = true };
             mmToolbar.Click += mmToolbar_Click;
-            mmOptionsPanel = new MenuItem { Name = "mmOptionsPanel" };
+            mmOptionsPanel = new MenuItem { Name = "mmOptionsPanel", IsChecked = true };
             mmOptionsPanel.Click += mmOptionsPanel_Click;
 
             mmTools = new MenuItem { Name = "mmTools" };
@@ -449,18 +449,18 @@ namespace obbevan
             mmHelpM = new MenuItem { Name = "mmHelpM" };
             mmHelp = new MenuItem { Name = "mmHelp" };
             mmHelp.Click += mmHelp_Click;
-            mmTT = new MenuItem { Name = "mmTT" };
+            mmTT = new MenuItem { Name = "mmTT", Header = "Tips and tricks" };
             mmTT.Click += mmTT_Click;
-            mmLNG = new MenuItem { Name = "mmLNG" };
-            mmLNGInfo = new MenuItem { Name = "mmLNGInfo" };
+            mmLNG = new MenuItem { Name = "mmLNG", Header = "Language" };
+            mmLNGInfo = new MenuItem { Name = "mmLNGInfo", Header = "Translations on the web" };
             mmLNGInfo.Click += mmLNGInfo_Click;
-            mmLNGOpenFolder = new MenuItem { Name = "mmLNGOpenFolder" };
+            mmLNGOpenFolder = new MenuItem { Name = "mmLNGOpenFolder", Header = "Open language folder" };
             mmLNGOpenFolder.Click += mmLNG_Open;
-            mmLNGCheck = new MenuItem { Name = "mmLNGCheck" };
+            mmLNGCheck = new MenuItem { Name = "mmLNGCheck", Header = "Check language file..." };
             mmLNGCheck.Click += mmLNG_Check;
-            mmLNGRefresh = new MenuItem { Name = "mmLNGRefresh" };
+            mmLNGRefresh = new MenuItem { Name = "mmLNGRefresh", Header = "Reload language file" };
             mmLNGRefresh.Click += mmLNG_Refresh;
-            mmUpgrade = new MenuItem { Name = "mmUpgrade" };
+            mmUpgrade = new MenuItem { Name = "mmUpgrade", Header = "Upgrade..." };
             mmUpgrade.Click += mmUpgrade_Click;
             mmBuy = new MenuItem { Name = "mmBuy" };
             mmBuy.Click += mmBuy_Click;
@@ -528,22 +528,22 @@ namespace obbevan
             SepReg = new Separator { Name = "SepReg" };
             btnRegYMG = new Button { Name = "btnRegYMG" };
             btnRegYMG.Click += btnRegYMG_Click;
-            tbRegYMG = new TextBlock { Name = "tbRegYMG" };
+            tbRegYMG = new TextBlock { Name = "tbRegYMG", Text = "Upgrade" };
 
             gridMainControlSetup = new Grid { Name = "gridMainControlSetup" };
-            btnOptionsShowHide = new Button { Name = "btnOptionsShowHide" };
+            btnOptionsShowHide = new Button { Name = "btnOptionsShowHide", Content = "<" };
             btnOptionsShowHide.Click += btnOptionsShowHide_Click;
             borderLeft = new Border { Name = "borderLeft" };
             borderSetup = new Border { Name = "borderSetup" };
 
             gridReportsSetup = new Grid { Name = "gridReportsSetup" };
             tblockChartOpt = new TextBlock { Name = "tblockChartOpt" };
-            btnGenerateRep = new Button { Name = "btnGenerateRep" };
+            btnGenerateRep = new Button { Name = "btnGenerateRep", Content = "Generate" };
             btnGenerateRep.Click += btnGenerateRep_Click_1;
             tblockChartFrom = new TextBlock { Name = "tblockChartFrom" };
-            btnPrevMonth3 = new Button { Name = "btnPrevMonth3" };
+            btnPrevMonth3 = new Button { Name = "btnPrevMonth3", Content = "<" };
             btnPrevMonth3.Click += btnPrevMonth3_Click;
-            btnNextMonth3 = new Button { Name = "btnNextMonth3" };
+            btnNextMonth3 = new Button { Name = "btnNextMonth3", Content = ">" };
             btnNextMonth3.Click += btnNextMonth3_Click;
             cboxMonth3 = new ComboBox { Name = "cboxMonth3" };
             cboxMonth3.SelectionChanged += cboxMonth3_SelectionChanged;
@@ -551,9 +551,9 @@ namespace obbevan
             lblYear3.LostFocus += lblYear3_LostFocus;
             lblYear3.ValueChanged += lblYear3_ValueChanged;
             tblockChartTo = new TextBlock { Name = "tblockChartTo" };
-            btnPrevMonth4 = new Button { Name = "btnPrevMonth4" };
+            btnPrevMonth4 = new Button { Name = "btnPrevMonth4", Content = "<" };
             btnPrevMonth4.Click += btnPrevMonth4_Click;
-            btnNextMonth4 = new Button { Name = "btnNextMonth4" };
+            btnNextMonth4 = new Button { Name = "btnNextMonth4", Content = ">" };
             btnNextMonth4.Click += btnNextMonth4_Click;
             cboxMonth4 = new ComboBox { Name = "cboxMonth4" };
             cboxMonth4.SelectionChanged += cboxMonth4_SelectionChanged;
@@ -599,12 +599,12 @@ namespace obbevan
 
             gridStatisticsSetup = new Grid { Name = "gridStatisticsSetup" };
             tblockStatOpt = new TextBlock { Name = "tblockStatOpt" };
-            btnGenerate = new Button { Name = "btnGenerate" };
+            btnGenerate = new Button { Name = "btnGenerate", Content = "Generate" };
             btnGenerate.Click += btnGenerate_Click_1;
             tblockStatFrom = new TextBlock { Name = "tblockStatFrom" };
-            btnPrevMonth1 = new Button { Name = "btnPrevMonth1" };
+            btnPrevMonth1 = new Button { Name = "btnPrevMonth1", Content = "<" };
             btnPrevMonth1.Click += btnPrevMonth1_Click;
-            btnNextMonth1 = new Button { Name = "btnNextMonth1" };
+            btnNextMonth1 = new Button { Name = "btnNextMonth1", Content = ">" };
             btnNextMonth1.Click += btnNextMonth1_Click;
             cboxMonth1 = new ComboBox { Name = "cboxMonth1" };
             cboxMonth1.SelectionChanged += cboxMonth1_SelectionChanged;
@@ -612,9 +612,9 @@ namespace obbevan
             lblYear1.LostFocus += lblYear1_LostFocus;
             lblYear1.ValueChanged += lblYear1_ValueChanged;
             tblockStatTo = new TextBlock { Name = "tblockStatTo" };
-            btnPrevMonth2 = new Button { Name = "btnPrevMonth2" };
+            btnPrevMonth2 = new Button { Name = "btnPrevMonth2", Content = "<" };
             btnPrevMonth2.Click += btnPrevMonth2_Click;
-            btnNextMonth2 = new Button { Name = "btnNextMonth2" };
+            btnNextMonth2 = new Button { Name = "btnNextMonth2", Content = ">" };
             btnNextMonth2.Click += btnNextMonth2_Click;
             cboxMonth2 = new ComboBox { Name = "cboxMonth2" };
             cboxMonth2.SelectionChanged += cboxMonth2_SelectionChanged;
@@ -630,18 +630,18 @@ namespace obbevan
             btnExportStat = new Button { Name = "btnExportStat" };
             btnExportStat.Click += btnExportStat_Click;
             tblockExportButton = new TextBlock { Name = "tblockExportButton" };
-            cboxMTBStat = new CheckBox { Name = "cboxMTBStat" };
+            cboxMTBStat = new CheckBox { Name = "cboxMTBStat", Content = "Bi-weekly" };
             cboxMTBStat.Checked += cboxMTBStat_Checked;
             cboxMTBStat.Unchecked += cboxMTBStat_Unchecked;
 
             gridCalendarSetup = new Grid { Name = "gridCalendarSetup" };
             tblockCalOpt = new TextBlock { Name = "tblockCalOpt" };
-            btnGenerateCal = new Button { Name = "btnGenerateCal" };
+            btnGenerateCal = new Button { Name = "btnGenerateCal", Content = "Generate" };
             btnGenerateCal.Click += btnGenerateCal_Click;
             tblockCalMonth = new TextBlock { Name = "tblockCalMonth" };
-            btnPrevMonth = new Button { Name = "btnPrevMonth" };
+            btnPrevMonth = new Button { Name = "btnPrevMonth", Content = "<" };
             btnPrevMonth.Click += btnPrevMonth_Click;
-            btnNextMonth = new Button { Name = "btnNextMonth" };
+            btnNextMonth = new Button { Name = "btnNextMonth", Content = ">" };
             btnNextMonth.Click += btnNextMonth_Click;
             cboxMonth = new ComboBox { Name = "cboxMonth" };
             cboxMonth.SelectionChanged += cboxMonth_SelectionChanged;
@@ -681,15 +681,15 @@ namespace obbevan
 
             gridMonthlyCharts = new Grid { Name = "gridMonthlyCharts" };
             tbCompact = new ToolBar { Name = "tbCompact" };
-            tbExpenses = new Button { Name = "tbExpenses" };
+            tbExpenses = new Button { Name = "tbExpenses", Content = "Exp" };
             tbExpenses.Click += btnExp_Click;
-            tbIncomes = new Button { Name = "tbIncomes" };
+            tbIncomes = new Button { Name = "tbIncomes", Content = "Inc" };
             tbIncomes.Click += btnInc_Click;
-            tbBalance = new Button { Name = "tbBalance" };
+            tbBalance = new Button { Name = "tbBalance", Content = "Bal" };
             tbBalance.Click += btnBal_Click;
-            tbLimits = new Button { Name = "tbLimits" };
+            tbLimits = new Button { Name = "tbLimits", Content = "Lim" };
             tbLimits.Click += btnLim_Click;
-            tbSt = new Button { Name = "tbSt" };
+            tbSt = new Button { Name = "tbSt", Content = "Stat" };
             tbSt.Click += btnStat_Click;
 
             gridSearch = new Grid { Name = "gridSearch" };
@@ -697,8 +697,155 @@ namespace obbevan
             tboxSearch.PreviewKeyDown += tboxSearch_PreviewKeyDown;
             tboxSearch.GotFocus += tboxSearch_GotFocus;
             tboxSearch.LostFocus += tboxSearch_LostFocus;
-            btnSearch = new Button { Name = "btnSearch" };
+            btnSearch = new Button { Name = "btnSearch", Content = "Go" };
             btnSearch.Click += btnSearch_Click;
+
+            // Placing the elements. Menus and toolbars hold their items in the order above; the
+            // calendar, statistics and reports views, their title bars and their setup grids each
+            // share one cell, and the code switches their Visibility.
+            Fill(menuMain, mmFile, mmEdit, mmView, mmTools, mmHelpM);
+            // mmRecent holds only the recent documents, which LoadRecentDocumentList and
+            // AddDocToRecentList put there.
+            Fill(mmFile, mmNew, mmOpen, mmOpenSample, new Separator(), mmSave, mmSaveAs, mmSaveCal, mmPrintCal, new Separator(),
+                 mmOpenMobile, mmExportMobile, new Separator(), mmRecent, mmRecentEmpty, mmRestoreBackup, mmProperties, new Separator(), mmQuit);
+            Fill(mmEdit, mmUndo, mmRedo);
+            Fill(mmView, mmCalendar, mmStatistics, mmReports, new Separator(), mmvMExpense, mmvMIncome, mmvMIncExpBal, mmvMRunBal,
+                 mmvMLimits, mmvMStatistic, new Separator(), mmToolbar, mmOptionsPanel);
+            Fill(mmTools, mmAccounts, mmCategories, mmPayees, mmRecurrences, mmLimits, mmReminders, mmSearch, new Separator(), mmImport,
+                 mmImportQIF, mmExport, mmExportEvent, mmExportAccount, mmExportPayee, sepToolsAfterExport, mmOptions, mmCalculators);
+            Fill(mmCalculators, mmCalc, mmSavCalc, mmLoanCalc, mmMortgageCalc, mmRetirementCalc, mmFutureValueCalc);
+            Fill(mmHelpM, mmHelp, mmTT, mmLNG, new Separator(), mmUpgrade, mmBuy, mmActivation, new Separator(), mmHomepage, mmRelease,
+                 mmUpdates, mmSupport, new Separator(), mmAbout);
+            Fill(mmLNG, mmLNGInfo, mmLNGOpenFolder, mmLNGCheck, mmLNGRefresh);
+
+            Fill(tbMain, tbCalendar, tbMonthlyCharts, tbStatistics, tbReports, new Separator(), tbAccounts, tbPayees, tbCategories,
+                 tbRecurrences, tbMonthlyLimits, tbReminders, tbSearch, tbOptions, SepReg, btnRegYMG);
+            tbMonthlyCharts.DropDownContent = new StackPanel { Children = { mmMExpense, mmMIncome, mmMIncExpBal, mmMRunBal, mmMLimits, mmMStatistic } };
+            Fill(tbCompact, tbExpenses, tbIncomes, tbBalance, tbLimits, tbSt);
+            gridMonthlyCharts.Children.Add(tbCompact);
+            foreach (var (control, text) in new (ContentControl, TextBlock)[] { (tbCalendar, tbCal), (tbMonthlyCharts, textbMonthlyCharts),
+                (tbStatistics, tbStat), (tbReports, tbChart), (tbAccounts, tbAcc), (tbPayees, tbPay), (tbCategories, tbCat),
+                (tbRecurrences, tbRec), (tbMonthlyLimits, tbLim), (tbReminders, tbRem), (tbSearch, tbSear), (tbOptions, tbOpt),
+                (btnRegYMG, tbRegYMG), (tbtnLines, tblockPie), (tbtnColumns, tblockColumns), (tbtnLines2, tblockLines),
+                (btnStatisticSetup, tblockStatisticSetupBtn), (btnExportStat, tblockExportButton), (btnCalendarSetup, tblockCalendarSetupBtn) })
+                control.Content = text;
+
+            // Title bar over the views; CM is the context menu of the title bar.
+            borderCalendarTitle.ContextMenu = new ContextMenu { Items = { CM } };
+            borderCalendarTitle.Background = System.Windows.Media.Brushes.Gainsboro;
+            borderCalendarTitle.Child = gridCalendarTitle;
+            btnCalReduce.HorizontalAlignment = HorizontalAlignment.Right;
+            borderTitleCal.Child = Line(new Grid(), 3, btnTitleCalPrev, lblSelectedMonth, btnTitleCalNext, btnCalReduce, btnCalExpand);
+            borderTitleStat.Child = lblSelectedMonthStat;
+            borderTitleRep.Child = Line(new Grid(), 0, lblSelectedMonthRep, btnReduce, btnExpand);
+            btnReduce.Visibility = btnExpand.Visibility = Visibility.Hidden;
+            foreach (var title in new UIElement[] { borderTitleCal, borderTitleStat, borderTitleRep }) gridCalendarTitle.Children.Add(title);
+            Rows(gridMainControlData, borderCalendarTitle, pfCalendar);
+            gridMainControlData.RowDefinitions[1].Height = new GridLength(1, GridUnitType.Star);
+            foreach (var view in new UIElement[] { pfStatistics, pfReports }) { Grid.SetRow(view, 1); gridMainControlData.Children.Add(view); }
+
+            // Setup area at the left: the three setup grids in one cell of borderSetup, then the
+            // monthly statistic, the mini chart, the compact toolbar and the search box.
+            Rows(gridCalendarSetup, Line(new Grid(), 0, tblockCalOpt, btnGenerateCal), tblockCalMonth,
+                 Line(new Grid(), 1, btnPrevMonth, cboxMonth, lblYear, btnNextMonth), tblockCalAcc, cboxAcc, btnCalendarSetup);
+            Rows(gridStatisticsSetup, Line(new Grid(), 0, tblockStatOpt, btnGenerate), tblockStatFrom,
+                 Line(new Grid(), 1, btnPrevMonth1, cboxMonth1, lblYear1, btnNextMonth1), tblockStatTo,
+                 Line(new Grid(), 1, btnPrevMonth2, cboxMonth2, lblYear2, btnNextMonth2), tblockStatAcc, cboxAcc1, cboxMTBStat,
+                 btnStatisticSetup, btnExportStat);
+            brdPay.Child = Rows(grdPay, tblockChartPay, cboxPay2);
+            Grid lines = Line(new Grid(), -1, tbtnLines, tbtnColumns);
+            Place(lines, tbtnLines2);
+            Rows(gridReportsSetup, Line(new Grid(), 0, tblockChartOpt, btnGenerateRep), tblockChartFrom,
+                 Line(new Grid(), 1, btnPrevMonth3, cboxMonth3, lblYear3, btnNextMonth3), tblockChartTo,
+                 Line(new Grid(), 1, btnPrevMonth4, cboxMonth4, lblYear4, btnNextMonth4), tblockChartRType,
+                 Line(new Grid(), -1, tbtnTrends, tbtnTotal), Rows(grdReportBy, tblockReportBy, cboxReportBy), tblockChartAcc, cboxAcc2,
+                 brdPay, tblockChartDatabase, cboxType, tblockChartCType, lines);
+            Grid setups = new Grid();
+            foreach (var setup in new UIElement[] { gridCalendarSetup, gridStatisticsSetup, gridReportsSetup }) setups.Children.Add(setup);
+            borderSetup.Child = setups;
+
+            Rows(gridMonthlyStatistic, tblockMStat, Line(new Grid(), 0, tblockMIBal, tblockMonthlyIBalance),
+                 Line(new Grid(), 0, tblockMInc, tblockMonthlyIncome), Line(new Grid(), 0, tblockMExp, tblockMonthlyExpense),
+                 Line(new Grid(), 0, tblockMBal, tblockMonthlyBalance), Line(new Grid(), 0, tblockMEBal, tblockMonthlyEBalance));
+
+            borderChart.Child = tblockDailyRunBal;
+            LAxis0.Orientation = AxisOrientation.Y;
+            LAxis0.ShowGridLines = true;
+            LAxisX.Orientation = AxisOrientation.X;
+            Chart0.Axes.Add(LAxis0);
+            Chart0.Axes.Add(LAxisX);
+            Chart0.Width = 200;
+            Chart0.Height = 120;
+            viewbox.Child = Chart0;
+            lblNoAcc.Content = acNoAcc;
+            gridChart.Children.Add(viewbox);
+            gridChart.Children.Add(lblNoAcc);
+
+            Line(gridSearch, 0, tboxSearch, btnSearch);
+
+            Rows(gridMainControlSetup, borderSetup, gridMonthlyStatistic, borderChart, gridChart, gridMonthlyCharts, gridSearch);
+            gridMainControlSetup.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            gridMainControlSetup.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            gridMainControlSetup.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+            // borderLeft is the frame behind the panel, btnOptionsShowHide the strip beside it.
+            borderLeft.Background = System.Windows.Media.Brushes.WhiteSmoke;
+            foreach (var side in new UIElement[] { borderLeft, btnOptionsShowHide })
+            {
+                Grid.SetRowSpan(side, gridMainControlSetup.RowDefinitions.Count);
+                gridMainControlSetup.Children.Insert(0, side);
+            }
+            Grid.SetColumn(btnOptionsShowHide, 1);
+
+            Rows(LayoutRootMain, menuMain, tbMain, gridMainControlSetup);
+            LayoutRootMain.RowDefinitions[2].Height = new GridLength(1, GridUnitType.Star);
+            LayoutRootMain.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            LayoutRootMain.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            Grid.SetColumnSpan(menuMain, 2);
+            Grid.SetColumnSpan(tbMain, 2);
+            Grid.SetRow(gridMainControlData, 2);
+            Grid.SetColumn(gridMainControlData, 1);
+            LayoutRootMain.Children.Add(gridMainControlData);
+            EndInit();
+        }
+
+        private static void Fill(ItemsControl parent, params object[] items)
+        {
+            foreach (object item in items) parent.Items.Add(item);
+        }
+
+        /// <summary>
+        /// Puts items in the rows of grid, one Auto row each, and returns grid.
+        /// </summary>
+        private static Grid Rows(Grid grid, params UIElement[] items)
+        {
+            foreach (UIElement item in items)
+            {
+                Grid.SetRow(item, grid.RowDefinitions.Count);
+                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                Place(grid, item);
+            }
+            return grid;
+        }
+
+        /// <summary>
+        /// Puts items side by side in the columns of grid and returns grid. The column at index
+        /// star takes the remaining width; the others fit their content.
+        /// </summary>
+        private static Grid Line(Grid grid, int star, params UIElement[] items)
+        {
+            for (int i = 0; i < items.Length; i++)
+            {
+                Grid.SetColumn(items[i], i);
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = i == star ? new GridLength(1, GridUnitType.Star) : GridLength.Auto });
+                Place(grid, items[i]);
+            }
+            return grid;
+        }
+
+        private static void Place(Grid grid, UIElement item)
+        {
+            if (!(item is Panel)) ((FrameworkElement)item).Margin = new Thickness(2);
+            grid.Children.Add(item);
         }
     }
 }

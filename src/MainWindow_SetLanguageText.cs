@@ -78,8 +78,7 @@ namespace obbevan
             if (Lang.TryGetValue("0286", out existingValue)) { mmRetirementCalc.Header = existingValue; }
             if (Lang.TryGetValue("0290", out existingValue)) { mmHelpM.Header = existingValue; }
             if (Lang.TryGetValue("0291", out existingValue)) { mmHelp.Header = existingValue; }
-            // This item takes the same text as the Help item above it.
-            if (Lang.TryGetValue("0291", out existingValue)) { mmTT.Header = existingValue; }
+            if (Lang.TryGetValue("0805", out existingValue)) { mmTT.Header = existingValue; }
             if (Lang.TryGetValue("2210", out existingValue)) { mmBuy.Header = existingValue; }
             if (Lang.TryGetValue("0292", out existingValue)) { mmActivation.Header = existingValue; }
             if (Lang.TryGetValue("0293", out existingValue)) { mmHomepage.Header = existingValue; }

@@ -1052,7 +1052,7 @@ namespace obbevan
                                 // The counterpart goes to the destination account with the same
                                 // name, amount, date and category, but with no attachments or
                                 // links.
-                                MainWindow.Transactions.Add(new Transact(IETo, this.tboxName.Text, Convert.ToDecimal(num), Convert.ToDateTime(this.dpDate.SelectedDate), cat, _subcat, accTo, this.tboxNote.Text, 0, Convert.ToBoolean(imgReminderC.Visibility == Visibility.Visible), payee, "", "", "", "", "", null, null));
+                                MainWindow.Transactions.Add(new Transact(IETo, this.tboxName.Text, Convert.ToDecimal(num), Convert.ToDateTime(this.dpDate.SelectedDate), cat, _subcat, accTo, this.tboxNote.Text, 0, Convert.ToBoolean(imgReminderC.Visibility == Visibility.Visible), payee, "", "", "", "", "", new ObservableCollection<AttachedFile>(), new ObservableCollection<Links>()));
                             }
 
                             MainWindow.NeedDocumentSave = true;
@@ -1477,6 +1477,7 @@ namespace obbevan
 
             payeeWinC.Owner = this;
             payeeWinC.ShowDialog();
+            generalPayee = payeeWinC.selectedPayee;
             this.LoadPayeesToCombobox();
 
             if (generalPayee != "")

@@ -631,7 +631,7 @@ namespace obbevan {
                 localRecTransList.RecTransListWinType = 1;
                 localRecTransList.ShowDialog();
                 if ((localRecTransList.WinAnswer == 2)) {
-                    this.DelRecurrenceFromTrans(MainWindow.Recurrences[this.lviewRec.SelectedIndex].No);
+                    DelRecurrenceFromTrans(MainWindow.Recurrences[this.lviewRec.SelectedIndex].No);
                     MainWindow.Recurrences.RemoveAt(this.lviewRec.SelectedIndex);
                     MainWindow.NeedDocumentSave = true;
                     MainWindow.IsRecChange = true;
@@ -820,7 +820,7 @@ namespace obbevan {
                     // for new entries.
                     if ((this.lviewRec.SelectedIndex != -1))
                     {
-                        this.DelRecurrenceFromTrans(MainWindow.Recurrences[this.lviewRec.SelectedIndex].No);
+                        DelRecurrenceFromTrans(MainWindow.Recurrences[this.lviewRec.SelectedIndex].No);
                         MainWindow.Recurrences.RemoveAt(this.lviewRec.SelectedIndex);
                         MainWindow.NeedDocumentSave = true;
                         this.AddToRec();
@@ -1612,7 +1612,7 @@ namespace obbevan {
         /// refilled in place rather than replaced, so anything bound to MainWindow.Transactions
         /// keeps the same instance.
         /// </summary>
-        private void DelRecurrenceFromTrans(int Drec) {
+        private static void DelRecurrenceFromTrans(int Drec) {
             System.Collections.ObjectModel.ObservableCollection<Transact> TempTrC = new ObservableCollection<Transact>();
             TempTrC.Clear();
             foreach (Transact aTransact in MainWindow.Transactions) {
@@ -1620,13 +1620,9 @@ namespace obbevan {
                     TempTrC.Add(aTransact);
                 }
             }
-            // The main collection is only rewritten when at least one transaction survives the
-            // filter.
-            if ((TempTrC.Count != 0)) {
-                MainWindow.Transactions.Clear();
-                foreach (Transact aTransact in TempTrC) {
-                    MainWindow.Transactions.Add(aTransact);
-                }
+            MainWindow.Transactions.Clear();
+            foreach (Transact aTransact in TempTrC) {
+                MainWindow.Transactions.Add(aTransact);
             }
         }
         
@@ -1636,7 +1632,7 @@ namespace obbevan {
         /// transactions tagged with Arec are removed first, so that running this twice does not
         /// duplicate them. If no recurrence has number Arec, nothing changes.
         /// </summary>
-        private void AddRecurrenceToTransAsSimple(int Arec) {
+        internal static void AddRecurrenceToTransAsSimple(int Arec) {
             int n = -1;
             int n0 = -1;
             foreach (Recurrence aRecurrence in MainWindow.Recurrences) {
@@ -1648,7 +1644,7 @@ namespace obbevan {
             }
             // n0 stays -1 when Arec is not found, and then the whole generation is skipped.
             if ((n0 != -1)) {
-                this.DelRecurrenceFromTrans(Arec);
+                DelRecurrenceFromTrans(Arec);
                 MainWindow.NeedDocumentSave = true;
                 bool end = false;
                 int i = 0;
@@ -1966,7 +1962,7 @@ namespace obbevan {
                 localRecTransList.ShowDialog();
                 if ((localRecTransList.WinAnswer == 3)) {
                     DocProcessing.AddRecurrenceToTrans(MainWindow.Recurrences[this.lviewRec.SelectedIndex].No, false);
-                    this.DelRecurrenceFromTrans(MainWindow.Recurrences[this.lviewRec.SelectedIndex].No);
+                    DelRecurrenceFromTrans(MainWindow.Recurrences[this.lviewRec.SelectedIndex].No);
                     MainWindow.Recurrences.RemoveAt(this.lviewRec.SelectedIndex);
                     MainWindow.NeedDocumentSave = true;
                     MainWindow.IsRecChange = true;

@@ -142,7 +142,7 @@ namespace obbevan
 
                                         if (IsWeakPriority == true)
                                         {
-                                            cboxPriority.SelectedValue = ev.Priority;
+                                            cboxPriority.SelectedIndex = (int)ev.Priority;
                                             IsWeakPriority = true;
                                         }
 
@@ -531,6 +531,7 @@ namespace obbevan
             acw.btnDelAcc.Visibility = Visibility.Hidden;
             acw.Owner = this;
             acw.ShowDialog();
+            tmpA = acw.selectedPayee;
 
             LoadPayeesToCombobox();
 

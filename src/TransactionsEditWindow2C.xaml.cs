@@ -416,7 +416,7 @@ namespace obbevan {
                                     // with the same name, amount, date and category. Only the
                                     // first entry carries the attachments and links.
                                     if (cboxTransfer.IsChecked == true) {						
-                                        MainWindow.Transactions.Add(new Transact(income, tboxName.Text, res, Convert.ToDateTime(dpDate.SelectedDate), lcat, lsubcat, lacc2, tboxNote.Text, 0, Convert.ToBoolean(imgReminderC.Visibility == Visibility.Visible), lpayee, "", "", "", "", "", null, null));
+                                        MainWindow.Transactions.Add(new Transact(income, tboxName.Text, res, Convert.ToDateTime(dpDate.SelectedDate), lcat, lsubcat, lacc2, tboxNote.Text, 0, Convert.ToBoolean(imgReminderC.Visibility == Visibility.Visible), lpayee, "", "", "", "", "", new ObservableCollection<AttachedFile>(), new ObservableCollection<Links>()));
                                     }
                                     MainWindow.NeedDocumentSave = true;
                                     MainWindow.IsTransChange = true;

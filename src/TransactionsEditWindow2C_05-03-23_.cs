@@ -485,7 +485,7 @@ namespace obbevan
             tboxSubject.Text = "";
             dpDateTime.Value = transEditWinDate;
             cmbCategory1.SelectedValue = null;
-            cboxPriority.SelectedValue = 1;
+            cboxPriority.SelectedIndex = 1;
             cmbWhere.SelectedValue = null;
             tboxNote1.Text = "";
         }
@@ -1226,7 +1226,7 @@ namespace obbevan
 
                 if (tPriority != 0)
                 {
-                    cboxPriority.SelectedValue = tPriority;
+                    cboxPriority.SelectedIndex = tPriority;
                 }
 
                 cmbWhere.Text = tWhere;

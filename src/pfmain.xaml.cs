@@ -838,11 +838,12 @@ namespace obbevan
         }
 
         /// <summary>
-        /// Reads a UTF-8 text file split into sections by exact header lines. Items are added to
-        /// the current collections; nothing is cleared here.
+        /// Reads a UTF-8 text file split into sections by exact header lines. The current document
+        /// is cleared first, so only the opened document's items are in the collections.
         /// </summary>
         private void LoadMobileDocument(string mobileFileName)
         {
+            ClearDocumentData();
             using (var file = new StreamReader(File.Open(mobileFileName, FileMode.Open), Encoding.UTF8))
             {
                 string line;
@@ -932,6 +933,16 @@ namespace obbevan
                     }
                  }
             }
+            // As after the 2.7.0 loader and LoadTransactions: the recurrences' transactions are
+            // generated, the document counts as loaded and the calendar and totals are rebuilt.
+            foreach (var item in Recurrences)
+                DocProcessing.AddRecurrenceToTrans(item.No, true);
+            CanLoadDocument = true;
+            IsLoadDoc();
+            LoadDocDataToControls();
+            LoadToComboBoxReportTrends();
+            cboxType.SelectedIndex = 0;
+            btnGenerateCal_Click(this, null);
         }
 
         private void mmExportMobile_Click(object sender, RoutedEventArgs e)

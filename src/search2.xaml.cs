@@ -161,7 +161,6 @@ namespace obbevan
 
             dpStart.IsEnabled = false;
             dpStart1.IsEnabled = false;
-            dpStartAcc.IsEnabled = false;
 
             // Only 1 (Monday) and 0 (Sunday) change the first day of week; any other value keeps
             // the picker default.
