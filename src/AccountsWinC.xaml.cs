@@ -236,8 +236,8 @@ namespace obbevan
 		{
 			// Language
 			string t_accListIB = "Initial balance";
-			string t_accListITotal = "Total income";
-			string t_accListETotal = "Total expense";
+			string t_accListITotal = "Total incomes";
+			string t_accListETotal = "Total expenses";
 			string t_accListTrans = "Transactions";
 
 			string tempStr = "";

@@ -13,13 +13,18 @@ namespace obbevan
         /// With asRecurring the new transactions carry the recurrence number in RTransNo: they are
         /// not saved, are generated again on load and go when the recurrence is deleted. Without
         /// it they stay as simple transactions (RTransNo 0), as when a recurrence is converted.
+        /// Generated transactions are not saved, so with asRecurring NeedDocumentSave is left as
+        /// it was (a document with recurrences is not "changed" by loading it); callers that
+        /// change recurrences set it themselves.
         /// </summary>
         public static void AddRecurrenceToTrans(int recurrenceNo, bool asRecurring)
         {
             HashSet<Transact> before = new HashSet<Transact>(MainWindow.Transactions);
+            bool needSave = MainWindow.NeedDocumentSave;
             RecWindowS.AddRecurrenceToTransAsSimple(recurrenceNo);
             if (asRecurring)
             {
+                MainWindow.NeedDocumentSave = needSave;
                 foreach (Transact t in MainWindow.Transactions)
                 {
                     if (!before.Contains(t))

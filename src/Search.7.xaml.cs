@@ -22,9 +22,10 @@ namespace obbevan
             ResultTransactions.Clear();
             TransConn.Clear();
 
-            // btnSearch_Click writes "0" into an empty amount box before this runs.
+            // btnSearch_Click writes "0" into an empty amount box before this runs; text that is
+            // not a number counts as 0.
             decimal amount = 0;
-            if (cboxAmount.IsChecked == true) amount = Convert.ToDecimal(tboxAmountS.Text);
+            if (cboxAmount.IsChecked == true) decimal.TryParse(tboxAmountS.Text, out amount);
 
             for (int i = 0; i < MainWindow.Transactions.Count; i++)
             {
