@@ -630,7 +630,7 @@ namespace obbevan
             btnExportStat = new Button { Name = "btnExportStat" };
             btnExportStat.Click += btnExportStat_Click;
             tblockExportButton = new TextBlock { Name = "tblockExportButton" };
-            cboxMTBStat = new CheckBox { Name = "cboxMTBStat", Content = "Bi-weekly" };
+            cboxMTBStat = new CheckBox { Name = "cboxMTBStat", Content = "Month-to-date (MTD)" };
             cboxMTBStat.Checked += cboxMTBStat_Checked;
             cboxMTBStat.Unchecked += cboxMTBStat_Unchecked;
 

@@ -91,6 +91,13 @@ namespace obbevan
                     catch (System.IO.EndOfStreamException) { }
                 }
             }
+            else
+            {
+                // No layout file yet (first start): the calendar, statistics and report start on
+                // the current month, as the -1000000 marker below gives.
+                todaySelectedMonthDiff = todaySelectedMonthDiffStatB = todaySelectedMonthDiffStatE = todaySelectedMonthDiffRepB = todaySelectedMonthDiffRepE =
+                    (DateTime.Today.Year - BaseDateforLayout.Year) * 12 + (DateTime.Today.Month - BaseDateforLayout.Month);
+            }
 
             // Older layout. It has no packed flag strings, so the flags they hold in newer layouts
             // are given fixed values at the end of this branch.
