@@ -199,11 +199,11 @@ namespace obbevan
                 if (Trans.IE == 0)
                 {
                     // Note line breaks are removed so each transaction stays on a single row.
-                    lstvTrans.Items.Add(new { numb = k, Date = Trans.Date.ToShortDateString(), Name = Trans.Name, TypeofTrans = AddTransferToList(Trans.Category, Trans.IE), Category = Trans.SubCategory, Income = StringToCurrency(Trans.Price), Account = Trans.Account, Payee = Trans.Payee, AttF = az3, Link = az4, Note = Trans.Note.Replace("\r\n", "").Trim(), Vo = az5, Cal = az6 });
+                    lstvTrans.Items.Add(new { numb = k, Date = Trans.Date.ToShortDateString(), Name = Trans.Name, TypeofTrans = AddTransferToList(Trans.Category, Trans.IE), Category = AddTransferToList(Trans.Category, Trans.IE), Subcategory = Trans.SubCategory, Income = StringToCurrency(Trans.Price), Account = Trans.Account, Payee = Trans.Payee, AttF = az3, Link = az4, Note = Trans.Note.Replace("\r\n", "").Trim(), Vo = az5, Cal = az6 });
                 }
                 if (Trans.IE == 1)
                 {
-                    lstvTrans.Items.Add(new { numb = k, Date = Trans.Date.ToShortDateString(), Name = Trans.Name, TypeofTrans = AddTransferToList(Trans.Category, Trans.IE), Category = Trans.SubCategory, Price = StringToCurrency(Trans.Price), Account = Trans.Account, Payee = Trans.Payee, AttF = az3, Link = az4, Note = Trans.Note.Replace("\r\n", "").Trim(), Vo = az5, Cal = az6 });
+                    lstvTrans.Items.Add(new { numb = k, Date = Trans.Date.ToShortDateString(), Name = Trans.Name, TypeofTrans = AddTransferToList(Trans.Category, Trans.IE), Category = AddTransferToList(Trans.Category, Trans.IE), Subcategory = Trans.SubCategory, Price = StringToCurrency(Trans.Price), Account = Trans.Account, Payee = Trans.Payee, AttF = az3, Link = az4, Note = Trans.Note.Replace("\r\n", "").Trim(), Vo = az5, Cal = az6 });
                 }
             }
 

@@ -497,10 +497,6 @@ namespace obbevan
 				Microsoft.Windows.Controls.MessageBox.Show(t_Account4, t_Account2, MessageBoxButton.OK, MessageBoxImage.Exclamation);
 			}
 		}
-		/// <summary>
-		/// Must run with a valid selection; it is called before the SelectedIndex check in
-		/// cmTransList_Click, so with nothing selected the indexer gets -1.
-		/// </summary>
 		private void TransactionsToListing()
 		{
 			RecTransList.ListTransactions.Clear();
@@ -924,9 +920,9 @@ namespace obbevan
 		}
 		private void cmTransList_Click(object sender, RoutedEventArgs e)
 		{
-			this.TransactionsToListing();
 			if (this.lviewAccounts.SelectedIndex != -1)
 			{
+				this.TransactionsToListing();
 				RecTransList winobj = new RecTransList();
 				double dlgWidth = 0;
 				if (MainWindow.winSizes.TryGetValue(winobj.WinName + "W", out dlgWidth))

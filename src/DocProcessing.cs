@@ -1,15 +1,17 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace obbevan
 {
     /// <summary>
     /// Work on a recurrence's transactions that the document loaders and several windows share.
     /// </summary>
-    public static class DocProcessing
+    public static partial class DocProcessing
     {
         /// <summary>
         /// Generates the transactions of recurrence recurrenceNo into MainWindow.Transactions,
-        /// after removing those it generated before, with RecWindowS.AddRecurrenceToTransAsSimple.
+        /// after removing those it generated before: monthly ones here, on the dates MonthlyDate
+        /// gives, the others with RecWindowS.AddRecurrenceToTransAsSimple.
         /// With asRecurring the new transactions carry the recurrence number in RTransNo: they are
         /// not saved, are generated again on load and go when the recurrence is deleted. Without
         /// it they stay as simple transactions (RTransNo 0), as when a recurrence is converted.
@@ -21,7 +23,39 @@ namespace obbevan
         {
             HashSet<Transact> before = new HashSet<Transact>(MainWindow.Transactions);
             bool needSave = MainWindow.NeedDocumentSave;
-            RecWindowS.AddRecurrenceToTransAsSimple(recurrenceNo);
+            Recurrence r = MainWindow.Recurrences.FirstOrDefault(x => x.No == recurrenceNo);
+            if (r != null && r.RPattern == 2)
+            {
+                foreach (Transact t in MainWindow.Transactions.Where(x => x.RTransNo == recurrenceNo).ToList())
+                {
+                    MainWindow.Transactions.Remove(t);
+                }
+                MainWindow.NeedDocumentSave = true;
+                // As in RecWindowS, month i is Occurrences * i months from the start date. A
+                // pattern date before the start date (in the first month) is skipped.
+                for (int i = 0, added = 0; r.AllOccurrences == -1 || added < r.AllOccurrences; i++)
+                {
+                    System.DateTime p = MonthlyDate(r.SDate.AddMonths(i * r.Occurrences), r.No2, r.Day, r.Month);
+                    if (r.AllOccurrences == -1 && p > r.EDate)
+                    {
+                        break;
+                    }
+                    if (r.No2 == 0 || p >= r.SDate)
+                    {
+                        MainWindow.Transactions.Add(new Transact(r.BTrans.IE, r.BTrans.Name, r.BTrans.Price, p,
+                                                                 r.BTrans.Category, r.BTrans.SubCategory, r.BTrans.Account,
+                                                                 r.BTrans.Note, 0, r.BTrans.Remind, r.BTrans.Payee,
+                                                                 r.BTrans.Spender, r.BTrans.StrforBool,
+                                                                 r.BTrans.Tag1, r.BTrans.Tag2, r.BTrans.Tag3,
+                                                                 r.BTrans.AttachedFiles, r.BTrans.Links));
+                        added++;
+                    }
+                }
+            }
+            else
+            {
+                RecWindowS.AddRecurrenceToTransAsSimple(recurrenceNo);
+            }
             if (asRecurring)
             {
                 MainWindow.NeedDocumentSave = needSave;

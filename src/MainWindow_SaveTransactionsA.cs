@@ -40,8 +40,8 @@ namespace obbevan
                 string tsn = "";
                 if (cboxTransDescription)
                 {
-                    // The counter advances only in the notes branch below. One transaction's name
-                    // and note placeholders therefore share a number, e.g. T10000 and N10000.
+                    // The counter advances once per record, so one transaction's name and note
+                    // placeholders share a number, e.g. T10000 and N10000.
                     tsn = "T" + l1.ToString();
                 }
                 else
@@ -62,12 +62,12 @@ namespace obbevan
                 if (cboxTransNotes)
                 {
                     tsno = "N" + l1.ToString();
-                    l1++;
                 }
                 else
                 {
                     tsno = TA.Note;
                 }
+                l1++;
                 
                 // The copy keeps the original category, subcategory, account and payee names. The
                 // later passes match on those names to swap in the placeholders.
@@ -100,12 +100,12 @@ namespace obbevan
                 if (cboxTransNotes)
                 {
                     tsno = "N" + l1.ToString();
-                    l1++;
                 }
                 else
                 {
                     tsno = Rec.BTrans.Note;
                 }
+                l1++;
                 // The base transaction is rebuilt with null attached files and links, so none of
                 // its attachments go into the saved file.
                 Recurrences_A.Add(new Recurrence(Rec.No, Rec.SDate, Rec.EDate, Rec.AllOccurrences, Rec.Occurrences, Rec.RPattern, Rec.TPattern, Rec.H, Rec.K, Rec.Szer, Rec.C, Rec.P, Rec.Szom, Rec.V, Rec.No2, Rec.Day, Rec.Month, new Transact(Rec.BTrans.IE, tsn, tsa, Rec.BTrans.Date, Rec.BTrans.Category, Rec.BTrans.SubCategory, Rec.BTrans.Account, tsno, Rec.BTrans.RTransNo, Rec.BTrans.Remind, Rec.BTrans.Payee, Rec.BTrans.Spender, Rec.BTrans.StrforBool, Rec.BTrans.Tag1, Rec.BTrans.Tag2, Rec.BTrans.Tag3, null, null)));
@@ -137,12 +137,12 @@ namespace obbevan
                 if (cboxEventNotes)
                 {
                     tsno = "N" + l1.ToString();
-                    l1++;
                 }
                 else
                 {
                     tsno = Ev.Note;
                 }
+                l1++;
                 Events_A.Add(new Event(tsn, Ev.Date_Time, Ev.Category, Ev.Priority, tsno, tsw, null, null));
             }
             foreach (Limit Lim in Limits)
@@ -330,12 +330,12 @@ namespace obbevan
                 if (cboxAccountNotes)
                 {
                     l14 = "N" + l1.ToString();
-                    l1++;
                 }
                 else
                 {
                     l14 = Acc.Note;
                 }
+                l1++;
                 // The balances go through ToString and Convert.ToDecimal, both using the current
                 // culture, so the value survives the round trip. The empty string and the null
                 // files and links drop the account's flag string and its attachments.
@@ -385,8 +385,8 @@ namespace obbevan
                 string l11 = "", l12 = "", l13 = "", l14="", l15 = "", l16 = "";
                 if (cboxPayeeDescription)
                 {
-                    // All six payee fields of one payee share the counter value, which advances in
-                    // the notes branch.
+                    // All six payee fields of one payee share the counter value, which advances
+                    // once per payee.
                     l11 = "P" + l1.ToString();
                 }
                 else
@@ -428,12 +428,12 @@ namespace obbevan
                 if (cboxPayeeNotes)
                 {
                     l16 = "N" + l1.ToString();
-                    l1++;
                 }
                 else
                 {
                     l16 = Pay.Note;
                 }
+                l1++;
                 Payees_A.Add(new Payee(Pay.Number, l11, l12, l13, l14, l15, l16, Pay.StrforBool, null, null));
                 foreach (Transact TrA in Transactions_A)
                 {

@@ -756,9 +756,10 @@ namespace obbevan
                         if (ofd.ShowDialog() == true)
                         {
                             // The previous name is kept so it can be put back if the mobile file
-                            // cannot be loaded.
+                            // cannot be loaded. As after Restore backup, the document takes the
+                            // desktop extension, so Save writes a new file beside the .mmg file.
                             ReloadingDocumentName = documentFileName;
-                            documentFileName = ofd.FileName;
+                            documentFileName = RemoveExtension(ofd.FileName) + "." + documentExtension;
 
                             // The title becomes the program name, " - ", the file path, then the
                             // registration text. An empty name drops the path part.
@@ -789,7 +790,7 @@ namespace obbevan
                 else if (ofd.ShowDialog() == true)
                 {
                     ReloadingDocumentName = documentFileName;
-                    documentFileName = ofd.FileName;
+                    documentFileName = RemoveExtension(ofd.FileName) + "." + documentExtension;
 
                     Title = documentFileName != ""
                                 ? programNameInWindowTitle + " - " + documentFileName + regTextInWindowTitle
@@ -816,7 +817,7 @@ namespace obbevan
                 // not undone.
                 if (ofd.ShowDialog() == true)
                 {
-                    documentFileName = ofd.FileName;
+                    documentFileName = RemoveExtension(ofd.FileName) + "." + documentExtension;
                     Title = documentFileName != ""
                                 ? programNameInWindowTitle + " - " + documentFileName + regTextInWindowTitle
                                 : programNameInWindowTitle + regTextInWindowTitle;
@@ -934,10 +935,13 @@ namespace obbevan
                  }
             }
             // As after the 2.7.0 loader and LoadTransactions: the recurrences' transactions are
-            // generated, the document counts as loaded and the calendar and totals are rebuilt.
+            // generated, the document counts as loaded if a record was read (otherwise the callers
+            // go back to the previous document) and the calendar and totals are rebuilt.
             foreach (var item in Recurrences)
                 DocProcessing.AddRecurrenceToTrans(item.No, true);
-            CanLoadDocument = true;
+            CanLoadDocument = Currencies.Count + ERates.Count + Accounts.Count + Payees.Count + Limits.Count +
+                              Transactions.Count + TransCategories.Count + Recurrences.Count + Events.Count +
+                              EventCategories.Count > 0;
             IsLoadDoc();
             LoadDocDataToControls();
             LoadToComboBoxReportTrends();
