@@ -583,7 +583,7 @@ namespace obbevan
             if (LangNew.TryGetValue("11242", out data2)) { data = data2; }
             MainWindow.TransCategories.Add(new TransCat(1, 77, 75, data));
             data = "Health care";
-            if (LangNew.TryGetValue("1243", out data2)) { data = data2; }
+            if (LangNew.TryGetValue("11243", out data2)) { data = data2; }
             MainWindow.TransCategories.Add(new TransCat(1, 78, 75, data));
 
             // Income transactions

@@ -6,7 +6,8 @@ namespace obbevan
 {
     /// <summary>
     /// Asks for the date of the copies made by "duplicate to date", and for transactions also
-    /// whether the copies have a reminder, are void and are shown. The answer goes to the static
+    /// whether the copies have a reminder, are void and are hidden in the calendar (cboxShow sets
+    /// the hidden flag, StrforBool position 1). The answer goes to the static
     /// duplicate* fields of the window that opened the dialog.
     /// </summary>
     public partial class DuplicateSpecC : Window

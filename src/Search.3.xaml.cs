@@ -22,10 +22,11 @@ namespace obbevan
             {
                 // This handler can fire while the XAML is still being built, before tblockAnd and
                 // dpEnd exist, so the null check guards every branch. The week presets count days
-                // from DayOfWeek (Sunday = 0 … Saturday = 6) back to firstWeekday. Example:
-                // firstWeekday 1, today Wednesday (3): start = today − 2 = Monday, end = start + 6
-                // = Sunday.
+                // from DayOfWeek (Sunday = 0 … Saturday = 6) back to firstWeekday, modulo 7.
+                // Example: firstWeekday 1, today Wednesday (3): start = today − 2 = Monday, end =
+                // start + 6 = Sunday; on a Sunday (0) the week began 6 days before.
                 int firstWeekday = MainWindow.ReservedProgramIntParam2;
+                int daysBack = (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday + 7) % 7;
                 // The SelectedIndex values below must stay in step with the item order of
                 // cboxDType in the XAML. Inserting or reordering an item there shifts every
                 // preset.
@@ -63,40 +64,40 @@ namespace obbevan
                 }
                 if (cboxDType.SelectedIndex == 5) //This Week
                 {
-                    dpStart.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday));
-                    dpStart.DisplayDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday));
-                    dpEnd.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(6);
-                    dpEnd.DisplayDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(6);
+                    dpStart.SelectedDate = DateTime.Today.AddDays(-daysBack);
+                    dpStart.DisplayDate = DateTime.Today.AddDays(-daysBack);
+                    dpEnd.SelectedDate = DateTime.Today.AddDays(-daysBack).AddDays(6);
+                    dpEnd.DisplayDate = DateTime.Today.AddDays(-daysBack).AddDays(6);
                     tblockAnd.Foreground = (Brushes.Black);
                     dpStart.IsEnabled = false;
                     dpEnd.IsEnabled = false;
                 }
                 if (cboxDType.SelectedIndex == 6) //Last Week
                 {
-                    dpStart.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-7);
-                    dpStart.DisplayDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-7);
-                    dpEnd.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-1);
-                    dpEnd.DisplayDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-1);
+                    dpStart.SelectedDate = DateTime.Today.AddDays(-daysBack).AddDays(-7);
+                    dpStart.DisplayDate = DateTime.Today.AddDays(-daysBack).AddDays(-7);
+                    dpEnd.SelectedDate = DateTime.Today.AddDays(-daysBack).AddDays(-1);
+                    dpEnd.DisplayDate = DateTime.Today.AddDays(-daysBack).AddDays(-1);
                     tblockAnd.Foreground = (Brushes.Black);
                     dpStart.IsEnabled = false;
                     dpEnd.IsEnabled = false;
                 }
                 if (cboxDType.SelectedIndex == 7) //Last 2 Weeks
                 {
-                    dpStart.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-14);
-                    dpStart.DisplayDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-14);
-                    dpEnd.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-8);
-                    dpEnd.DisplayDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-8);
+                    dpStart.SelectedDate = DateTime.Today.AddDays(-daysBack).AddDays(-14);
+                    dpStart.DisplayDate = DateTime.Today.AddDays(-daysBack).AddDays(-14);
+                    dpEnd.SelectedDate = DateTime.Today.AddDays(-daysBack).AddDays(-8);
+                    dpEnd.DisplayDate = DateTime.Today.AddDays(-daysBack).AddDays(-8);
                     tblockAnd.Foreground = (Brushes.Black);
                     dpStart.IsEnabled = false;
                     dpEnd.IsEnabled = false;
                 }
                 if (cboxDType.SelectedIndex == 8) //Last 3 Weeks
                 {
-                    dpStart.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-21);
-                    dpStart.DisplayDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-21);
-                    dpEnd.SelectedDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-15);
-                    dpEnd.DisplayDate = DateTime.Today.AddDays(-1 * (Convert.ToInt32(DateTime.Today.DayOfWeek) - firstWeekday)).AddDays(-15);
+                    dpStart.SelectedDate = DateTime.Today.AddDays(-daysBack).AddDays(-21);
+                    dpStart.DisplayDate = DateTime.Today.AddDays(-daysBack).AddDays(-21);
+                    dpEnd.SelectedDate = DateTime.Today.AddDays(-daysBack).AddDays(-15);
+                    dpEnd.DisplayDate = DateTime.Today.AddDays(-daysBack).AddDays(-15);
                     tblockAnd.Foreground = (Brushes.Black);
                     dpStart.IsEnabled = false;
                     dpEnd.IsEnabled = false;

@@ -757,6 +757,7 @@ namespace obbevan {
         private void lstvEvent_MouseDoubleClick(object sender, MouseButtonEventArgs e) {
         }
         private void lstvTrans_MouseDoubleClick(object sender, MouseButtonEventArgs e) {
+            this.btnEdit_Click(this, null);
         }
         private void cboxLinkS_Checked(object sender, RoutedEventArgs e) {
             this.cboxLinkLink.IsEnabled = true;

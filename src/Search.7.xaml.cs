@@ -124,6 +124,144 @@ namespace obbevan
         }
 
         /// <summary>
+        /// Shows the number of selected rows and their income and expense sums on the "Selected"
+        /// line, as FillTransToList does for all results on the "found" line.
+        /// </summary>
+        private void lstvTrans_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            List<Transact> selected = lstvTrans.SelectedItems.Cast<object>().Select(item => ResultTransactions[lstvTrans.Items.IndexOf(item)]).ToList();
+            tblockSelectedText.Text = LangText("2440", "Selected") + ": " + selected.Count.ToString();
+            tblockSelectedIncomeText.Text = LangText("2441", "Incomes") + ": " + StringToCurrency(selected.Where(t => t.IE == 0).Sum(t => t.Price));
+            tblockSelectedExpenseText.Text = LangText("2442", "Expenses") + ": " + StringToCurrency(selected.Where(t => t.IE == 1).Sum(t => t.Price));
+        }
+
+        /// <summary>
+        /// Opens the day editor on the selected transaction's date, as a calendar day click does
+        /// (calendarDayButtonUC.DayButton_Click). Unlike the day click it leaves IsTransChange as
+        /// it is: the main window reads it when this window closes, so changes made here before
+        /// must stay marked. The editor sets the change flags itself; the search then runs again.
+        /// </summary>
+        private void btnEdit_Click(object sender, RoutedEventArgs e)
+        {
+            int sel = lstvTrans.SelectedIndex;
+            if (sel != -1)
+            {
+                TransactionsEditWindow2C tew = new TransactionsEditWindow2C();
+                tew.TransEditWinDate = ResultTransactions[sel].Date;
+                double winSize = 0;
+                if (MainWindow.winSizes.TryGetValue(tew.WinName + "W", out winSize)) tew.Width = winSize;
+                if (MainWindow.winSizes.TryGetValue(tew.WinName + "H", out winSize)) tew.Height = winSize;
+                tew.Owner = this;
+                tew.ShowDialog();
+                SortTransactions();
+                btnSearch_Click(this, null);
+                lstvTrans.SelectedIndex = lstvTrans.Items.Count > sel ? sel : sel - 1;
+            }
+        }
+
+        /// <summary>
+        /// Deletes the selected transactions as the day editor's btnDeleteTransation_Click does,
+        /// which asks no confirmation; recurring ones (RTransNo not 0) stay. selectedIndices runs
+        /// from the highest row down, so each RemoveAt leaves the lower indices of TransConn valid.
+        /// </summary>
+        private void btnDelete_Click(object sender, RoutedEventArgs e)
+        {
+            int sel = lstvTrans.SelectedIndex;
+            if (sel != -1)
+            {
+                GetSelectedIndices();
+                foreach (int i in selectedIndices)
+                    foreach (TransConnection tc in TransConn)
+                        if (i == tc.List && MainWindow.Transactions[tc.Trans].RTransNo == 0) MainWindow.Transactions.RemoveAt(tc.Trans);
+                TransactionsChanged(sel);
+            }
+        }
+
+        /// <summary>
+        /// Turns each selected simple transaction into a recurrence on its own date, as the day
+        /// editor's cmConvertToRec_Click does.
+        /// </summary>
+        private void cmConvertToRec_Click(object sender, RoutedEventArgs e)
+        {
+            int sel = lstvTrans.SelectedIndex;
+            if (!TrialLimitReached(MainWindow.Recurrences.Count) && sel != -1)
+            {
+                GetSelectedIndices();
+                foreach (int i in selectedIndices)
+                    foreach (TransConnection tc in TransConn)
+                        if (i == tc.List && MainWindow.Transactions[tc.Trans].RTransNo == 0)
+                        {
+                            Transact t = MainWindow.Transactions[tc.Trans];
+                            int tmpN = NextFreeRecNumber();
+                            MainWindow.Recurrences.Add(new Recurrence(tmpN, t.Date, t.Date, -1, 1, 2, 0, false, false, false, false, false, false, false, 0, 0, 0, new Transact(t.IE, t.Name, t.Price, t.Date, t.Category, t.SubCategory, t.Account, t.Note, tmpN, false, t.Payee, t.Spender, t.StrforBool, t.Tag1, t.Tag2, t.Tag3, new ObservableCollection<AttachedFile>(t.AttachedFiles), new ObservableCollection<Links>(t.Links))));
+                            MainWindow.Transactions.RemoveAt(tc.Trans);
+                            DocProcessing.AddRecurrenceToTrans(tmpN, true);
+                        }
+                TransactionsChanged(sel);
+            }
+        }
+
+        private void cmDuplicateTransToday_Click(object sender, RoutedEventArgs e)
+        {
+            DuplicateTransTo(DateTime.Today);
+        }
+
+        private void cmDuplicateTransYesterday_Click(object sender, RoutedEventArgs e)
+        {
+            DuplicateTransTo(DateTime.Today.AddDays(-1));
+        }
+
+        /// <summary>
+        /// Appends a copy dated date of each selected simple transaction, as the day editor's
+        /// cmDuplicateTransToday_Click / cmDuplicateTransYesterday_Click do.
+        /// </summary>
+        private void DuplicateTransTo(DateTime date)
+        {
+            int sel = lstvTrans.SelectedIndex;
+            if (!TrialLimitReached(MainWindow.Transactions.Count) && sel != -1)
+            {
+                GetSelectedIndices();
+                foreach (int i in selectedIndices)
+                    foreach (TransConnection tc in TransConn)
+                        if (i == tc.List && MainWindow.Transactions[tc.Trans].RTransNo == 0)
+                        {
+                            Transact t = MainWindow.Transactions[tc.Trans];
+                            MainWindow.Transactions.Add(new Transact(t.IE, t.Name, t.Price, date, t.Category, t.SubCategory, t.Account, t.Note, t.RTransNo, t.Remind, t.Payee, t.Spender, t.StrforBool, t.Tag1, t.Tag2, t.Tag3, new ObservableCollection<AttachedFile>(t.AttachedFiles), new ObservableCollection<Links>(t.Links)));
+                        }
+                TransactionsChanged(sel);
+            }
+        }
+
+        /// <summary>
+        /// The day editor's trial limit: at the limit without activation it shows its warning and
+        /// returns true.
+        /// </summary>
+        private bool TrialLimitReached(int count)
+        {
+            if (count >= MainWindow.transactionsInTrial && MainWindow.activatedOK == false)
+            {
+                Microsoft.Windows.Controls.MessageBox.Show(LangText("1815", "Maximum number of transactions in Trial version are 50. Please activate to remove all limitations. Click Registration in Main menu to registration."),
+                    LangText("9800", "Warning") + ": " + LangText("2317", "Number of transactions in current document:") + " " + MainWindow.Transactions.Count.ToString(), MessageBoxButton.OK, MessageBoxImage.Warning);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// After a change to the document: sorts, sets the change flags as the day editor does,
+        /// runs the search again and selects row sel, or the row above it if the list got shorter.
+        /// </summary>
+        private void TransactionsChanged(int sel)
+        {
+            SortTransactions();
+            MainWindow.NeedDocumentSave = true;
+            MainWindow.IsTransChange = true;
+            MainWindow.needUpdate = true;
+            btnSearch_Click(this, null);
+            lstvTrans.SelectedIndex = lstvTrans.Items.Count > sel ? sel : sel - 1;
+        }
+
+        /// <summary>
         /// Returns the name with " (Transfer)" when it is the name of a transfer category (Number
         /// above 10000), as the category lists of the other windows show it.
         /// </summary>
@@ -361,6 +499,31 @@ namespace obbevan
 
             tblockPayFound1.Text = ResultPayees.Count.ToString();
             tiPayee.Header = TabItemPayeesBaseName + " (" + ResultPayees.Count.ToString() + ")";
+        }
+
+        private void cmAccList_Click(object sender, RoutedEventArgs e)
+        {
+            if (lviewAccounts.SelectedIndex != -1) ShowTransList(MainWindow.Transactions.Where(t => t.Account == ResultAccounts[lviewAccounts.SelectedIndex].Name));
+        }
+
+        private void cmPayeeList_Click(object sender, RoutedEventArgs e)
+        {
+            if (lviewPayees.SelectedIndex != -1) ShowTransList(MainWindow.Transactions.Where(t => t.Payee == ResultPayees[lviewPayees.SelectedIndex].Description));
+        }
+
+        /// <summary>
+        /// Lists the given transactions in RecTransList, as AccountsWinC's cmTransList_Click does.
+        /// </summary>
+        private void ShowTransList(IEnumerable<Transact> transactions)
+        {
+            RecTransList.ListTransactions.Clear();
+            foreach (Transact t in transactions) RecTransList.ListTransactions.Add(t);
+            RecTransList winobj = new RecTransList();
+            double dlgWidth = 0;
+            if (MainWindow.winSizes.TryGetValue(winobj.WinName + "W", out dlgWidth)) winobj.Width = dlgWidth;
+            if (MainWindow.winSizes.TryGetValue(winobj.WinName + "H", out dlgWidth)) winobj.Height = dlgWidth;
+            winobj.RecTransListWinType = 3;
+            winobj.ShowDialog();
         }
 
         #endregion

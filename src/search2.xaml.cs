@@ -97,18 +97,20 @@ namespace obbevan
                 btnSearchPay_Click(this, null);
                 // The tab checks cascade: Transactions stays selected when it has hits, otherwise
                 // the first of Events, Accounts, Payees with results is chosen. At most one
-                // condition can be true.
-                if (ResultTransactions.Count == 0 && ResultEvents.Count != 0)
+                // condition can be true. Events found on a collapsed events tab count as none, so
+                // a hidden tab is never selected.
+                int eventsFound = tiEvent.Visibility == Visibility.Visible ? ResultEvents.Count : 0;
+                if (ResultTransactions.Count == 0 && eventsFound != 0)
                 {
                     tiEvent.IsSelected = true;
                 }
 
-                if (ResultTransactions.Count == 0 && ResultEvents.Count == 0 && ResultAccounts.Count != 0)
+                if (ResultTransactions.Count == 0 && eventsFound == 0 && ResultAccounts.Count != 0)
                 {
                     tiAccount.IsSelected = true;
                 }
 
-                if (ResultTransactions.Count == 0 && ResultEvents.Count == 0 && ResultAccounts.Count == 0 && ResultPayees.Count != 0)
+                if (ResultTransactions.Count == 0 && eventsFound == 0 && ResultAccounts.Count == 0 && ResultPayees.Count != 0)
                 {
                     tiPayee.IsSelected = true;
                 }
