@@ -924,7 +924,8 @@ namespace obbevan
         private void btnCalExpand_Click(object sender, RoutedEventArgs e)
         {
             //expand the calendar
-            //rowheight
+            //rowheight; no more zoom once the divisor would reach zero
+            if (pfCalendar.calendarNumberofWeek - calendarZoom - 1 <= 0) return;
             pfCalendar.Height = pfCalendar.ActualHeight + ((pfCalendar.ActualHeight - 20) / (pfCalendar.calendarNumberofWeek - calendarZoom - 1));
             //remember plus zoom
             calendarZoom = calendarZoom + 1;
@@ -933,7 +934,8 @@ namespace obbevan
         private void btnCalReduce_Click(object sender, RoutedEventArgs e)
         {
             //reduce the calendar
-            //rowheight
+            //rowheight; no more reduction once the divisor would reach zero
+            if (pfCalendar.calendarNumberofWeek + calendarZoom - 1 <= 0) return;
             pfCalendar.Height = pfCalendar.ActualHeight - ((pfCalendar.ActualHeight - 20) / (pfCalendar.calendarNumberofWeek + calendarZoom - 1));
             //remember minus zoom
             calendarZoom = calendarZoom - 1;

@@ -547,7 +547,7 @@ namespace obbevan
             btnNextMonth3.Click += btnNextMonth3_Click;
             cboxMonth3 = new ComboBox { Name = "cboxMonth3" };
             cboxMonth3.SelectionChanged += cboxMonth3_SelectionChanged;
-            lblYear3 = new IntegerUpDown { Name = "lblYear3" };
+            lblYear3 = new IntegerUpDown { Name = "lblYear3", Minimum = 1990, Maximum = 2099 };
             lblYear3.LostFocus += lblYear3_LostFocus;
             lblYear3.ValueChanged += lblYear3_ValueChanged;
             tblockChartTo = new TextBlock { Name = "tblockChartTo" };
@@ -557,7 +557,7 @@ namespace obbevan
             btnNextMonth4.Click += btnNextMonth4_Click;
             cboxMonth4 = new ComboBox { Name = "cboxMonth4" };
             cboxMonth4.SelectionChanged += cboxMonth4_SelectionChanged;
-            lblYear4 = new IntegerUpDown { Name = "lblYear4" };
+            lblYear4 = new IntegerUpDown { Name = "lblYear4", Minimum = 1990, Maximum = 2099 };
             lblYear4.LostFocus += lblYear4_LostFocus;
             lblYear4.ValueChanged += lblYear4_ValueChanged;
             grdReportBy = new Grid { Name = "grdReportBy" };
@@ -608,7 +608,7 @@ namespace obbevan
             btnNextMonth1.Click += btnNextMonth1_Click;
             cboxMonth1 = new ComboBox { Name = "cboxMonth1" };
             cboxMonth1.SelectionChanged += cboxMonth1_SelectionChanged;
-            lblYear1 = new IntegerUpDown { Name = "lblYear1" };
+            lblYear1 = new IntegerUpDown { Name = "lblYear1", Minimum = 1990, Maximum = 2099 };
             lblYear1.LostFocus += lblYear1_LostFocus;
             lblYear1.ValueChanged += lblYear1_ValueChanged;
             tblockStatTo = new TextBlock { Name = "tblockStatTo" };
@@ -618,7 +618,7 @@ namespace obbevan
             btnNextMonth2.Click += btnNextMonth2_Click;
             cboxMonth2 = new ComboBox { Name = "cboxMonth2" };
             cboxMonth2.SelectionChanged += cboxMonth2_SelectionChanged;
-            lblYear2 = new IntegerUpDown { Name = "lblYear2" };
+            lblYear2 = new IntegerUpDown { Name = "lblYear2", Minimum = 1990, Maximum = 2099 };
             lblYear2.LostFocus += lblYear2_LostFocus;
             lblYear2.ValueChanged += lblYear2_ValueChanged;
             tblockStatAcc = new TextBlock { Name = "tblockStatAcc" };
@@ -645,7 +645,7 @@ namespace obbevan
             btnNextMonth.Click += btnNextMonth_Click;
             cboxMonth = new ComboBox { Name = "cboxMonth" };
             cboxMonth.SelectionChanged += cboxMonth_SelectionChanged;
-            lblYear = new IntegerUpDown { Name = "lblYear" };
+            lblYear = new IntegerUpDown { Name = "lblYear", Minimum = 1990, Maximum = 2099 };
             lblYear.LostFocus += lblYear_LostFocus;
             lblYear.ValueChanged += lblYear_ValueChanged;
             tblockCalAcc = new TextBlock { Name = "tblockCalAcc" };
@@ -740,9 +740,15 @@ namespace obbevan
             borderTitleRep.Child = Line(new Grid(), 0, lblSelectedMonthRep, btnReduce, btnExpand);
             btnReduce.Visibility = btnExpand.Visibility = Visibility.Hidden;
             foreach (var title in new UIElement[] { borderTitleCal, borderTitleStat, borderTitleRep }) gridCalendarTitle.Children.Add(title);
-            Rows(gridMainControlData, borderCalendarTitle, pfCalendar);
+            // The calendar and the statistics table scroll. Each wrapper follows the Visibility of
+            // its view, which the code switches; the calendar keeps the width of the window so its
+            // cells still trim long names.
+            System.Func<FrameworkElement, ScrollBarVisibility, ScrollViewer> scroll = (view, across) => { var viewer = new ScrollViewer { Content = view,
+                HorizontalScrollBarVisibility = across, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
+                viewer.SetBinding(VisibilityProperty, new System.Windows.Data.Binding("Visibility") { Source = view }); return viewer; };
+            Rows(gridMainControlData, borderCalendarTitle, scroll(pfCalendar, ScrollBarVisibility.Disabled));
             gridMainControlData.RowDefinitions[1].Height = new GridLength(1, GridUnitType.Star);
-            foreach (var view in new UIElement[] { pfStatistics, pfReports }) { Grid.SetRow(view, 1); gridMainControlData.Children.Add(view); }
+            foreach (var view in new UIElement[] { scroll(pfStatistics, ScrollBarVisibility.Auto), pfReports }) { Grid.SetRow(view, 1); gridMainControlData.Children.Add(view); }
 
             // Setup area at the left: the three setup grids in one cell of borderSetup, then the
             // monthly statistic, the mini chart, the compact toolbar and the search box.

@@ -360,8 +360,8 @@ namespace obbevan {
         }
         //-----------------------------------------------------------------
         private void tboxLimits_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e) {
-            // Enter saves even while the calculator popup is open. Passing null args is fine
-            // because btnSave_Click does not read them.
+            // Enter saves; while the calculator popup is open the up-down takes Enter itself. Passing
+            // null args is fine because btnSave_Click does not read them.
             if (e.Key == System.Windows.Input.Key.Return) btnSave_Click(this, null); // press "Enter" key equivalent to "Save button" click
             if (!tboxLimits.IsOpen) {
                 if (e.Key == System.Windows.Input.Key.Escape) Close(); // if not in calculator window then close window

@@ -474,6 +474,12 @@ namespace obbevan
 
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
+            PrintDialog printDlg = new PrintDialog();
+            if (printDlg.ShowDialog() == true)
+            {
+                // Prints only the limits table, as it is shown on screen.
+                printDlg.PrintVisual(lviewMLimits, "");
+            }
         }
 
         /// <summary>

@@ -593,7 +593,12 @@ namespace obbevan
 
         private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
-
+            PrintDialog printDlg = new PrintDialog();
+            if (printDlg.ShowDialog() == true)
+            {
+                // Prints the table of figures, the unnamed grid that holds the opening balance.
+                printDlg.PrintVisual((Grid)tblockIBal.Parent, "");
+            }
         }
 
         public bool IsTransferCategory(string category, byte catType)

@@ -474,7 +474,7 @@ namespace obbevan
 
             // Alt+T or Insert opens quick transaction entry. It repeats while SaveAndAnother stays
             // true, like the tray event entry.
-            if ((e.Key == Key.T && (Keyboard.Modifiers & ModifierKeys.Alt) == ModifierKeys.Alt) ||
+            if ((e.SystemKey == Key.T && (Keyboard.Modifiers & ModifierKeys.Alt) == ModifierKeys.Alt) ||
                 (e.Key == Key.Insert))
             {
                 do
