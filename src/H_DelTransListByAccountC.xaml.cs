@@ -312,7 +312,7 @@ namespace obbevan
                         else { cLinked = o.Links.Count.ToString(); }
                     }
                     
-                    //Expense
+                    //Income
                     if (o.IE == 0)
                     {
                         lviewTransactions.Items.Add(new
@@ -335,7 +335,7 @@ namespace obbevan
                         });
                     }
 
-                    //Income
+                    //Expense
                     if (o.IE == 1)
                     {
                         lviewTransactions.Items.Add(new
