@@ -26,10 +26,7 @@ namespace obbevan
             Recurrence r = MainWindow.Recurrences.FirstOrDefault(x => x.No == recurrenceNo);
             if (r != null && r.RPattern == 2)
             {
-                foreach (Transact t in MainWindow.Transactions.Where(x => x.RTransNo == recurrenceNo).ToList())
-                {
-                    MainWindow.Transactions.Remove(t);
-                }
+                RecWindowS.DelRecurrenceFromTrans(recurrenceNo);
                 MainWindow.NeedDocumentSave = true;
                 // As in RecWindowS, month i is Occurrences * i months from the start date. A
                 // pattern date before the start date (in the first month) is skipped.

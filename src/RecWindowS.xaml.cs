@@ -1612,7 +1612,7 @@ namespace obbevan {
         /// refilled in place rather than replaced, so anything bound to MainWindow.Transactions
         /// keeps the same instance.
         /// </summary>
-        private static void DelRecurrenceFromTrans(int Drec) {
+        internal static void DelRecurrenceFromTrans(int Drec) {
             System.Collections.ObjectModel.ObservableCollection<Transact> TempTrC = new ObservableCollection<Transact>();
             TempTrC.Clear();
             foreach (Transact aTransact in MainWindow.Transactions) {

@@ -124,6 +124,17 @@ namespace obbevan
         }
 
         /// <summary>
+        /// The MainWindow.Transactions indices (through TransConn) of the selected simple rows
+        /// (RTransNo 0), from the highest row down, so each RemoveAt leaves the later ones valid.
+        /// </summary>
+        private List<int> SelectedSimpleTrans()
+        {
+            GetSelectedIndices();
+            return selectedIndices.SelectMany(i => TransConn.Where(tc => tc.List == i).Select(tc => tc.Trans))
+                .Where(n => MainWindow.Transactions[n].RTransNo == 0).ToList();
+        }
+
+        /// <summary>
         /// Shows the number of selected rows and their income and expense sums on the "Selected"
         /// line, as FillTransToList does for all results on the "found" line.
         /// </summary>
@@ -161,18 +172,14 @@ namespace obbevan
 
         /// <summary>
         /// Deletes the selected transactions as the day editor's btnDeleteTransation_Click does,
-        /// which asks no confirmation; recurring ones (RTransNo not 0) stay. selectedIndices runs
-        /// from the highest row down, so each RemoveAt leaves the lower indices of TransConn valid.
+        /// which asks no confirmation; recurring ones (RTransNo not 0) stay.
         /// </summary>
         private void btnDelete_Click(object sender, RoutedEventArgs e)
         {
             int sel = lstvTrans.SelectedIndex;
             if (sel != -1)
             {
-                GetSelectedIndices();
-                foreach (int i in selectedIndices)
-                    foreach (TransConnection tc in TransConn)
-                        if (i == tc.List && MainWindow.Transactions[tc.Trans].RTransNo == 0) MainWindow.Transactions.RemoveAt(tc.Trans);
+                foreach (int n in SelectedSimpleTrans()) MainWindow.Transactions.RemoveAt(n);
                 TransactionsChanged(sel);
             }
         }
@@ -186,17 +193,14 @@ namespace obbevan
             int sel = lstvTrans.SelectedIndex;
             if (!TrialLimitReached(MainWindow.Recurrences.Count) && sel != -1)
             {
-                GetSelectedIndices();
-                foreach (int i in selectedIndices)
-                    foreach (TransConnection tc in TransConn)
-                        if (i == tc.List && MainWindow.Transactions[tc.Trans].RTransNo == 0)
-                        {
-                            Transact t = MainWindow.Transactions[tc.Trans];
-                            int tmpN = NextFreeRecNumber();
-                            MainWindow.Recurrences.Add(new Recurrence(tmpN, t.Date, t.Date, -1, 1, 2, 0, false, false, false, false, false, false, false, 0, 0, 0, new Transact(t.IE, t.Name, t.Price, t.Date, t.Category, t.SubCategory, t.Account, t.Note, tmpN, false, t.Payee, t.Spender, t.StrforBool, t.Tag1, t.Tag2, t.Tag3, new ObservableCollection<AttachedFile>(t.AttachedFiles), new ObservableCollection<Links>(t.Links))));
-                            MainWindow.Transactions.RemoveAt(tc.Trans);
-                            DocProcessing.AddRecurrenceToTrans(tmpN, true);
-                        }
+                foreach (int n in SelectedSimpleTrans())
+                {
+                    Transact t = MainWindow.Transactions[n];
+                    int tmpN = NextFreeRecNumber();
+                    MainWindow.Recurrences.Add(new Recurrence(tmpN, t.Date, t.Date, -1, 1, 2, 0, false, false, false, false, false, false, false, 0, 0, 0, new Transact(t.IE, t.Name, t.Price, t.Date, t.Category, t.SubCategory, t.Account, t.Note, tmpN, false, t.Payee, t.Spender, t.StrforBool, t.Tag1, t.Tag2, t.Tag3, new ObservableCollection<AttachedFile>(t.AttachedFiles), new ObservableCollection<Links>(t.Links))));
+                    MainWindow.Transactions.RemoveAt(n);
+                    DocProcessing.AddRecurrenceToTrans(tmpN, true);
+                }
                 TransactionsChanged(sel);
             }
         }
@@ -220,14 +224,11 @@ namespace obbevan
             int sel = lstvTrans.SelectedIndex;
             if (!TrialLimitReached(MainWindow.Transactions.Count) && sel != -1)
             {
-                GetSelectedIndices();
-                foreach (int i in selectedIndices)
-                    foreach (TransConnection tc in TransConn)
-                        if (i == tc.List && MainWindow.Transactions[tc.Trans].RTransNo == 0)
-                        {
-                            Transact t = MainWindow.Transactions[tc.Trans];
-                            MainWindow.Transactions.Add(new Transact(t.IE, t.Name, t.Price, date, t.Category, t.SubCategory, t.Account, t.Note, t.RTransNo, t.Remind, t.Payee, t.Spender, t.StrforBool, t.Tag1, t.Tag2, t.Tag3, new ObservableCollection<AttachedFile>(t.AttachedFiles), new ObservableCollection<Links>(t.Links)));
-                        }
+                foreach (int n in SelectedSimpleTrans())
+                {
+                    Transact t = MainWindow.Transactions[n];
+                    MainWindow.Transactions.Add(new Transact(t.IE, t.Name, t.Price, date, t.Category, t.SubCategory, t.Account, t.Note, t.RTransNo, t.Remind, t.Payee, t.Spender, t.StrforBool, t.Tag1, t.Tag2, t.Tag3, new ObservableCollection<AttachedFile>(t.AttachedFiles), new ObservableCollection<Links>(t.Links)));
+                }
                 TransactionsChanged(sel);
             }
         }
