@@ -934,8 +934,8 @@ namespace obbevan
         private void btnCalReduce_Click(object sender, RoutedEventArgs e)
         {
             //reduce the calendar
-            //rowheight; no more reduction once the divisor would reach zero
-            if (pfCalendar.calendarNumberofWeek + calendarZoom - 1 <= 0) return;
+            //rowheight; "-" only undoes "+", so no reduction below zoom 0
+            if (calendarZoom <= 0) return;
             pfCalendar.Height = pfCalendar.ActualHeight - ((pfCalendar.ActualHeight - 20) / (pfCalendar.calendarNumberofWeek + calendarZoom - 1));
             //remember minus zoom
             calendarZoom = calendarZoom - 1;

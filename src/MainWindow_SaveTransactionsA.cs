@@ -377,11 +377,12 @@ namespace obbevan
             }
             
             l1 = 10000;
-            // Payees are matched on Description, and only the copied transactions are rewritten
-            // here.
+            // Payees are matched on Description and rewritten in the copied transactions and
+            // recurrences.
             foreach (Payee Pay in Payees)//zmiana nazw kontrahentów w transakcjach
             {
                 t1.Clear();
+                r1.Clear();
                 string l11 = "", l12 = "", l13 = "", l14="", l15 = "", l16 = "";
                 if (cboxPayeeDescription)
                 {
@@ -450,6 +451,22 @@ namespace obbevan
                 foreach (Transact TrA in t1)
                 {
                     Transactions_A.Add(TrA);
+                }
+                foreach (Recurrence Rec in Recurrences_A)
+                {
+                    if (Rec.BTrans.Payee == Pay.Description)
+                    {
+                        r1.Add(new Recurrence(Rec.No, Rec.SDate, Rec.EDate, Rec.AllOccurrences, Rec.Occurrences, Rec.RPattern, Rec.TPattern, Rec.H, Rec.K, Rec.Szer, Rec.C, Rec.P, Rec.Szom, Rec.V, Rec.No2, Rec.Day, Rec.Month, new Transact(Rec.BTrans.IE, Rec.BTrans.Name, Rec.BTrans.Price, Rec.BTrans.Date, Rec.BTrans.Category, Rec.BTrans.SubCategory, Rec.BTrans.Account, Rec.BTrans.Note, Rec.BTrans.RTransNo, Rec.BTrans.Remind, l11, Rec.BTrans.Spender, Rec.BTrans.StrforBool, Rec.BTrans.Tag1, Rec.BTrans.Tag2, Rec.BTrans.Tag3, null, null)));
+                    }
+                    else
+                    {
+                        r1.Add(Rec);
+                    }
+                }
+                Recurrences_A.Clear();
+                foreach (Recurrence Rec in r1)
+                {
+                    Recurrences_A.Add(Rec);
                 }
             }
             l1 = 10000;
