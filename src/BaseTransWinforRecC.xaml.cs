@@ -539,7 +539,7 @@ namespace obbevan
                     // The mirrored entry is not built here. Its account and type are left on
                     // RecWindowS, together with needInverse. The type is the opposite one, so an
                     // expense yields 0 (income).
-                    if (cboxTransfer.IsChecked == true)
+                    if (cboxTransfer.IsChecked == true && cboxTransfer.Visibility == Visibility.Visible)
                     {
                         RecWindowS.acc_inv = account_to;
                         RecWindowS.ie_inv = IE_inv;
