@@ -138,7 +138,7 @@ namespace obbevan
                 // This runs only after an earlier draw. It drops the day buttons and week rows
                 // from the previous month while keeping the seven weekday headers, which are the
                 // first seven children, and the two fixed rows.
-                pfCalendarGrid.Children.RemoveRange(7, pfCalendarGrid.Children.Count);
+                pfCalendarGrid.Children.RemoveRange(7, pfCalendarGrid.Children.Count - 7);
                 pfCalendarGrid.RowDefinitions.RemoveRange(rownumberOfTheFirstWeek, calendarNumberofWeek);
             }
 
