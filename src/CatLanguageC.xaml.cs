@@ -201,7 +201,7 @@ namespace obbevan
                 {
                     // The file is read as UTF-8, so language files must be saved in that encoding
                     // for accented names to come through.
-                    using (StreamReader lfile = new StreamReader(System.IO.File.Open(LanguageFile, System.IO.FileMode.Open), System.Text.Encoding.UTF8))
+                    using (StreamReader lfile = new StreamReader(System.IO.File.Open(LanguageFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read), System.Text.Encoding.UTF8))
                     {
                         try
                         {
@@ -640,6 +640,7 @@ namespace obbevan
             // The file name is rebuilt from the combo text plus ".txt". This reverses the
             // RemoveExtension(RemovePath(...)) step that filled the list, so the two must stay
             // matched.
+            if (cboxLanguage.SelectedValue == null) { return; }
             LanguageFile = sDirName + cboxLanguage.SelectedValue.ToString() + ".txt";
             // Order matters: LangNew must be filled before the Fill methods run, since each of
             // them reads its names from it. Any id missing from the file falls back to the English
