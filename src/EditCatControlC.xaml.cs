@@ -681,9 +681,9 @@ namespace obbevan
             
                 foreach (TransCat item2 in MainWindow.TransCategories)
                 {
-                    // The parent is looked up from the category text box rather than from the list
-                    // selection, so text typed into txtbCat changes which parent is searched.
-                    if (item2.Name == RemoveTransfer(txtbCat.Text) && item2.CategoryType == categoryType && item2.Parent == 0)
+                    // The parent is looked up from the category list selection, so text typed into
+                    // txtbCat does not change which parent is searched.
+                    if (lstbCat.SelectedItem != null && item2.Name == RemoveTransfer(lstbCat.SelectedItem.ToString()) && item2.CategoryType == categoryType && item2.Parent == 0)
                     {
                         pId = item2.Number;
                         break;
@@ -693,7 +693,7 @@ namespace obbevan
                 {
                     
                     r++;
-                    if (item.Parent == pId && item.Name == txtbSubCat.Text && item.CategoryType == categoryType)
+                    if (item.Parent == pId && item.Name == lstbSubCat.SelectedItem.ToString() && item.CategoryType == categoryType)
                     {
                         delpos = r;
                         rownumb = item.Number;
