@@ -133,7 +133,14 @@ namespace obbevan
 
                     // The second argument is false, so an existing file is overwritten rather than
                     // appended to.
-                    StreamWriter fileEF = new StreamWriter(tboxExport.Text, false, fileEncoding);
+                    StreamWriter fileEF;
+                    try { fileEF = new StreamWriter(tboxExport.Text, false, fileEncoding); }
+                    catch (Exception ex)
+                    {
+                        Microsoft.Windows.Controls.MessageBox.Show(ex.Message, msgWarning,
+                            MessageBoxButton.OK, MessageBoxImage.Warning);
+                        return;
+                    }
                     foreach (Event oneEvent in MainWindow.Events)
                     {
                         // The begin date is compared as a full date-time and the end date by date
