@@ -32,7 +32,8 @@ namespace obbevan
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            tboxExport.Text = NativeMethods.GetUsersFolder() + TheApp.Settings.GetSettingValue(Settings.LocationOfFoundedFile, "Export\\Szukaj.csv");
+            string location = TheApp.Settings.GetSettingValue(Settings.LocationOfFoundedFile, "Export\\Szukaj.csv");
+            tboxExport.Text = System.IO.Path.IsPathRooted(location) ? location : NativeMethods.GetUsersFolder() + location;
 
             // The combo items are plain strings, so a stored value matching none of them exactly
             // leaves nothing selected and the combo text empty.
