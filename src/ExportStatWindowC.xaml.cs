@@ -33,7 +33,8 @@ namespace obbevan
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            tboxExport.Text = NativeMethods.GetUsersFolder() + TheApp.Settings.GetSettingValue(Settings.LocationOfStatFile, "Export\\Statistic.csv");
+            string statFile = TheApp.Settings.GetSettingValue(Settings.LocationOfStatFile, "Export\\Statistic.csv");
+            tboxExport.Text = System.IO.Path.IsPathRooted(statFile) ? statFile : NativeMethods.GetUsersFolder() + statFile;
             
             string enc = TheApp.Settings.GetSettingValue(Settings.StatEncoding, "UTF8");
             // The combo items are plain strings; a stored value matching none of them exactly
