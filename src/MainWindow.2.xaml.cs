@@ -151,6 +151,7 @@ namespace obbevan
             if (ChildCloseFromToolbar)
             {
                 this.Close();
+                return;
             }
 
             DelUndoRedo();
