@@ -255,26 +255,26 @@ namespace obbevan
                             binwriter.Write(item.Date.Year);
                             binwriter.Write(item.Date.Month);
                             binwriter.Write(item.Date.Day);
-                            if (item.Category != null) catname = item.Category;
+                            catname = item.Category ?? "";
                             binwriter.Write(EnPW(catname, false));
-                            if (item.SubCategory != null) subcatname = item.SubCategory;
+                            subcatname = item.SubCategory ?? "";
                             binwriter.Write(EnPW(subcatname, false));
                             binwriter.Write(EnPW(item.Account, false));
-                            if (item.Note != null) descrname = item.Note;
+                            descrname = item.Note ?? "";
                             binwriter.Write(EnPW(descrname, false));
                             binwriter.Write(item.RTransNo);
                             binwriter.Write(Convert.ToBoolean(item.Remind));
-                            if (item.Payee != null) payeename = item.Payee;
+                            payeename = item.Payee ?? "";
                             binwriter.Write(EnPW(payeename, false));
-                            if (item.Spender != null) spendername = item.Spender;
+                            spendername = item.Spender ?? "";
                             binwriter.Write(EnPW(spendername, false));
-                            if (item.StrforBool != null) rname = item.StrforBool;
+                            rname = item.StrforBool ?? "";
                             binwriter.Write(rname);
-                            if (item.Tag1 != null) tag1name = item.Tag1;
+                            tag1name = item.Tag1 ?? "";
                             binwriter.Write(EnPW(tag1name, false));
-                            if (item.Tag2 != null) tag2name = item.Tag2;
+                            tag2name = item.Tag2 ?? "";
                             binwriter.Write(EnPW(tag2name, false));
-                            if (item.Tag3 != null) tag3name = item.Tag3;
+                            tag3name = item.Tag3 ?? "";
                             binwriter.Write(EnPW(tag3name, false));
 
                             if (item.AttachedFiles != null) //Zapisanie Zalacznikow do pliku
@@ -343,26 +343,26 @@ namespace obbevan
                         binwriter.Write(DateTime.Today.Year);
                         binwriter.Write(DateTime.Today.Month);
                         binwriter.Write(DateTime.Today.Day);
-                        if (item.BTrans.Category != null) catname = item.BTrans.Category;
+                        catname = item.BTrans.Category ?? "";
                         binwriter.Write(EnPW(catname, false));
-                        if (item.BTrans.SubCategory != null) subcatname = item.BTrans.SubCategory;
+                        subcatname = item.BTrans.SubCategory ?? "";
                         binwriter.Write(EnPW(subcatname, false));
                         binwriter.Write(EnPW(item.BTrans.Account, false));
-                        if (item.BTrans.Note != null) descrname = item.BTrans.Note;
+                        descrname = item.BTrans.Note ?? "";
                         binwriter.Write(EnPW(descrname, false));
                         binwriter.Write(item.BTrans.RTransNo);
                         binwriter.Write(Convert.ToBoolean(item.BTrans.Remind));
-                        if (item.BTrans.Payee != null) payeename = item.BTrans.Payee;
+                        payeename = item.BTrans.Payee ?? "";
                         binwriter.Write(EnPW(payeename, false));
-                        if (item.BTrans.Spender != null) spendername = item.BTrans.Spender;
+                        spendername = item.BTrans.Spender ?? "";
                         binwriter.Write(EnPW(spendername, false));
-                        if (item.BTrans.StrforBool != null) rname = item.BTrans.StrforBool;
+                        rname = item.BTrans.StrforBool ?? "";
                         binwriter.Write(rname);
-                        if (item.BTrans.Tag1 != null) tag1name = item.BTrans.Tag1;
+                        tag1name = item.BTrans.Tag1 ?? "";
                         binwriter.Write(EnPW(tag1name, false));
-                        if (item.BTrans.Tag2 != null) tag2name = item.BTrans.Tag2;
+                        tag2name = item.BTrans.Tag2 ?? "";
                         binwriter.Write(EnPW(tag2name, false));
-                        if (item.BTrans.Tag3 != null) tag3name = item.BTrans.Tag3;
+                        tag3name = item.BTrans.Tag3 ?? "";
                         binwriter.Write(EnPW(tag3name, false));
 
                         if (item.BTrans.AttachedFiles != null) //Zapisanie Zalacznikow do pliku
@@ -451,7 +451,17 @@ namespace obbevan
                         NeedDocumentSave = false;
                 }
             }
-            catch { }
+            catch
+            {
+                string sno = "Unable to access the";
+                string sfile = "file.";
+                string n = "Warning";
+                string snn = ""; string skk = ""; string sm = "";
+                if (MainWindow.Lang.TryGetValue("1735", out snn)) sno = snn;
+                if (MainWindow.Lang.TryGetValue("1737", out skk)) sfile = skk;
+                if (MainWindow.Lang.TryGetValue("9800", out sm)) n = sm;
+                Microsoft.Windows.Controls.MessageBox.Show(sno + " " + fileName + " " + sfile, n, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+            }
             needUpdate = false;
             //
             Transactions.RemoveAt(Transactions.Count - 1);
