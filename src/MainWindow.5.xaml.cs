@@ -49,13 +49,13 @@ namespace obbevan
 
                         // The encoder is chosen from the dialog's FilterIndex, not from the
                         // extension of the typed file name.
-                        if (dlg.FilterIndex == 1)
+                        if (dlg.FilterIndex == 2)
                             encoder = new BmpBitmapEncoder();
-                        else if (dlg.FilterIndex == 2)
-                            encoder = new JpegBitmapEncoder();
                         else if (dlg.FilterIndex == 3)
-                            encoder = new GifBitmapEncoder();
+                            encoder = new JpegBitmapEncoder();
                         else if (dlg.FilterIndex == 4)
+                            encoder = new GifBitmapEncoder();
+                        else if (dlg.FilterIndex == 5)
                             encoder = new TiffBitmapEncoder();
                         else
                             encoder = new PngBitmapEncoder();
@@ -76,13 +76,13 @@ namespace obbevan
                     {
                         BitmapEncoder encoder;
 
-                        if (dlg.FilterIndex == 1)
+                        if (dlg.FilterIndex == 2)
                             encoder = new BmpBitmapEncoder();
-                        else if (dlg.FilterIndex == 2)
-                            encoder = new JpegBitmapEncoder();
                         else if (dlg.FilterIndex == 3)
-                            encoder = new GifBitmapEncoder();
+                            encoder = new JpegBitmapEncoder();
                         else if (dlg.FilterIndex == 4)
+                            encoder = new GifBitmapEncoder();
+                        else if (dlg.FilterIndex == 5)
                             encoder = new TiffBitmapEncoder();
                         else
                             encoder = new PngBitmapEncoder();
@@ -100,13 +100,13 @@ namespace obbevan
                     {
                         BitmapEncoder encoder;
 
-                        if (dlg.FilterIndex == 1)
+                        if (dlg.FilterIndex == 2)
                             encoder = new BmpBitmapEncoder();
-                        else if (dlg.FilterIndex == 2)
-                            encoder = new JpegBitmapEncoder();
                         else if (dlg.FilterIndex == 3)
-                            encoder = new GifBitmapEncoder();
+                            encoder = new JpegBitmapEncoder();
                         else if (dlg.FilterIndex == 4)
+                            encoder = new GifBitmapEncoder();
+                        else if (dlg.FilterIndex == 5)
                             encoder = new TiffBitmapEncoder();
                         else
                             encoder = new PngBitmapEncoder();
