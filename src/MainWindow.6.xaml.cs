@@ -316,9 +316,8 @@ namespace obbevan
         }
 
         /// <summary>
-        /// Removes every transaction whose RTransNo equals Drec. If the filtered list is empty,
-        /// Transactions is left untouched. As a result, when every transaction matches Drec, none
-        /// of them are removed.
+        /// Removes every transaction whose RTransNo equals Drec. If no transaction matches Drec,
+        /// Transactions is left untouched.
         /// </summary>
         private void DelRecurrenceFromTrans(Int32 Drec)
         {
@@ -331,7 +330,7 @@ namespace obbevan
                     transactTempDatac.Add(transactTemp);
                 }
             }
-            if (transactTempDatac.Count != 0)
+            if (transactTempDatac.Count != Transactions.Count)
             {
                 Transactions.Clear();
                 foreach (var transactTemp2 in transactTempDatac)
@@ -1005,11 +1004,17 @@ namespace obbevan
                                     pfReports.intervalValue = 1;
                                 }
 
-                                // Shows the wait cursor during generation. If Generate throws, the
-                                // catch below runs and this cursor is not reset.
+                                // Shows the wait cursor during generation. The cursor is reset
+                                // even if Generate throws.
                                 Mouse.OverrideCursor = Cursors.Wait;
-                                pfReports.Generate();
-                                Mouse.OverrideCursor = null;
+                                try
+                                {
+                                    pfReports.Generate();
+                                }
+                                finally
+                                {
+                                    Mouse.OverrideCursor = null;
+                                }
                                 LoadSelectedMonthName();
                             }
                             else
