@@ -503,6 +503,7 @@ System.Windows.Forms.MenuItem NotifyIcon_MenuItem6;
                 actFileName = appDataFolder + actFileName;
                 sampleFileName = documentsFolder + sampleFileName;
                 layoutFileName = appDataFolder + layoutFileName;
+                startSetupFileName = appDataFolder + startSetupFileName;
                 firstRunFile = appDataFolder + firstRunFile;
                 winSizesFileName = appDataFolder + winSizesFileName;
                 recentDocumentsFileName = appDataFolder + recentDocumentsFileName;
