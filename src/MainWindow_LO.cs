@@ -29,7 +29,7 @@ namespace obbevan
             bool needtosave = false;
             // FileMode.Open throws if the file is missing. This method has no outer catch, so that
             // exception reaches the caller.
-            using (BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open)))
+            using (BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
             {
                 #region read
 
@@ -602,8 +602,8 @@ namespace obbevan
             bool needtosave = false;
             try
             {
-                // Here the outer catch swallows a failure to open the file, so execution continues
-                // to the dialog and backup steps below.
+                // A failure to open the file is caught by the outer catch and marks the load as
+                // failed, so the dialog and backup steps below are skipped.
                 using (BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open)))
                 {
                     #region read
@@ -798,7 +798,7 @@ namespace obbevan
             }
             catch
             {
-
+                needBackup++;
             }
 
             // Same conditions and steps as in the newest layout.
@@ -1013,7 +1013,7 @@ namespace obbevan
             }
             catch
             {
-
+                needBackup++;
             }
 
 
