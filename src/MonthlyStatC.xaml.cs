@@ -181,8 +181,8 @@ namespace obbevan
                 if (cboxMTB.IsChecked == true)
                 {
                     // In month-to-date mode the list stops at offset addDays. With addDays 9, that
-                    // is 9 values covering the ends of days 1 to 9.
-                    daysMonth = addDays;
+                    // is 10 values covering the ends of days 1 to 10.
+                    daysMonth = addDays + 1;
                 }
                 // Each day runs a full CalculateBalance pass over all transactions, so the cost
                 // grows with days times transactions.
