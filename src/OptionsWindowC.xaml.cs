@@ -428,7 +428,7 @@ namespace obbevan
                 try
                 {
                     //open file
-                    using (StreamReader inputfile = new StreamReader(File.Open(DefaultCurrenciesFileName, FileMode.Open), System.Text.Encoding.Default))
+                    using (StreamReader inputfile = new StreamReader(File.Open(DefaultCurrenciesFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), System.Text.Encoding.Default))
                     {
                         try
                         {
@@ -707,7 +707,7 @@ namespace obbevan
             //load languages
             //set language text
             //write texts to combobox
-            if (MainWindow.LanguageFile != DefaultLanguagesPath + this.cboxLanguage.SelectedValue.ToString() + ".txt")
+            if (this.cboxLanguage.SelectedValue != null && MainWindow.LanguageFile != DefaultLanguagesPath + this.cboxLanguage.SelectedValue.ToString() + ".txt")
             {
                 //clear language table
                 MainWindow.Lang.Clear();
