@@ -203,7 +203,8 @@ namespace obbevan {
                     while (connEnumerator.MoveNext()) {
                         TransConnection transConnection = connEnumerator.Current;
                         if ((decimal)num4 == transConnection.List) {
-                            MainWindow.Events.Insert(transConnection.Trans, MainWindow.Events[transConnection.Trans]);
+                            MainWindow.Events.Insert(transConnection.Trans, new Event(MainWindow.Events[transConnection.Trans].Subject, MainWindow.Events[transConnection.Trans].Date_Time
+                                , MainWindow.Events[transConnection.Trans].Category, MainWindow.Events[transConnection.Trans].Priority, MainWindow.Events[transConnection.Trans].Note, MainWindow.Events[transConnection.Trans].Where, MainWindow.Events[transConnection.Trans].AttachedFiles, MainWindow.Events[transConnection.Trans].Links));
                         }
                     }
                 }
