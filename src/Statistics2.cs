@@ -1109,23 +1109,23 @@ namespace obbevan {
                 Statistics2Button tb3 = new Statistics2Button();
                 tb3.brdBackGround.Background = (new SolidColorBrush(Color.FromArgb(100, 210, 210, 210)));
                 tb3.tblockButton.TextAlignment = TextAlignment.Right;
-                // Ssum covers every interval, including the final whole-range interval that
-                // LoadIntervals appends, so each month is counted twice. Halving it gives the
-                // range total. Example: months 10, 20, 30 plus a range column of 60 give Ssum 120,
-                // and the cell shows 60.
-                tb3.tblockButton.Text = StringToDecimal(Adatlista2[i].Ssum / 2) + " " + MainWindow.Currencies[0].Code;
+                // The final interval that LoadIntervals appends spans the whole range, so its sum
+                // is the range total, also when month-to-date mode cuts the month intervals short.
+                // Example: months 10, 20, 30 plus a range column of 60 show 60.
+                decimal rangeSum = Adatlista2[i].Sum[Adatlista2[i].Sum.Count - 1];
+                tb3.tblockButton.Text = StringToDecimal(rangeSum) + " " + MainWindow.Currencies[0].Code;
                 tb3.ColumnIndex = Adatlista2[i].Sum.Count - 1;
                 tb3.RowIndex = i;
                 if (Adatlista1[i].Limit > 0) {
                     // The totals row checks spending against the monthly limit times the number of
                     // month columns. Sum.Count - 1 excludes the closing whole-range interval.
-                    // Example: a limit of 100 over 3 months gives 300, and Ssum/2 = 350 shows 50
-                    // of overspending.
-                    if ((Adatlista1[i].Limit >= 0) && (Adatlista2[i].Ssum / 2 > Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))) {
-                        tb3.ToolTipChart.borderC0.Width = Convert.ToDouble(196 * (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1) / (Adatlista2[i].Ssum / 2)));
-                        tb3.ToolTipChart.borderC2.Width = 196 - Convert.ToDouble(196 * (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1) / (Adatlista2[i].Ssum / 2)));
-                        tb3.ToolTipChart.borderC0_2.Width = Convert.ToDouble(196 * (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1) / (Adatlista2[i].Ssum / 2)));
-                        tb3.ToolTipChart.borderC2_2.Width = 196 - Convert.ToDouble(196 * (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1) / (Adatlista2[i].Ssum / 2)));
+                    // Example: a limit of 100 over 3 months gives 300, and a range total of 350
+                    // shows 50 of overspending.
+                    if ((Adatlista1[i].Limit >= 0) && (rangeSum > Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))) {
+                        tb3.ToolTipChart.borderC0.Width = Convert.ToDouble(196 * (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1) / rangeSum));
+                        tb3.ToolTipChart.borderC2.Width = 196 - Convert.ToDouble(196 * (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1) / rangeSum));
+                        tb3.ToolTipChart.borderC0_2.Width = Convert.ToDouble(196 * (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1) / rangeSum));
+                        tb3.ToolTipChart.borderC2_2.Width = 196 - Convert.ToDouble(196 * (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1) / rangeSum));
                         tb3.ToolTipChart.gridBule.Margin = new Thickness(2, 2, 0, 2);
                         tb3.ToolTipChart.borderC0.CornerRadius = new CornerRadius(2, 0, 0, 0);
                         tb3.ToolTipChart.borderC0_2.CornerRadius = new CornerRadius(0, 0, 0, 2);
@@ -1135,13 +1135,13 @@ namespace obbevan {
                         tb3.ToolTipChart.tblockRemOrOver.Foreground = System.Windows.Media.Brushes.Red;
                         tb3.ToolTipChart.tblockRemOrOver.Text = Overspendings;
                         tb3.ToolTipChart.tblockSpending.Foreground = System.Windows.Media.Brushes.Red;
-                        tb3.ToolTipChart.tblockSpending.Text = StringToDecimal(Adatlista2[i].Ssum / 2 - Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1)) + " " + MainWindow.Currencies[0].Code;
+                        tb3.ToolTipChart.tblockSpending.Text = StringToDecimal(rangeSum - Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1)) + " " + MainWindow.Currencies[0].Code;
                         tb3.ToolTipChart.tblockMLim.Text = Limit;
                     }
-                    if ((Adatlista1[i].Limit >= 0) && (Adatlista2[i].Ssum / 2 <= Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))) {
-                        tb3.ToolTipChart.borderC0.Width = Convert.ToDouble(196 * (Adatlista2[i].Ssum / 2 / (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))));
+                    if ((Adatlista1[i].Limit >= 0) && (rangeSum <= Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))) {
+                        tb3.ToolTipChart.borderC0.Width = Convert.ToDouble(196 * (rangeSum / (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))));
                         tb3.ToolTipChart.borderC2.Width = 0;
-                        tb3.ToolTipChart.borderC0_2.Width = Convert.ToDouble(196 * (Adatlista2[i].Ssum / 2 / (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))));
+                        tb3.ToolTipChart.borderC0_2.Width = Convert.ToDouble(196 * (rangeSum / (Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))));
                         tb3.ToolTipChart.borderC2_2.Width = 0;
                         tb3.ToolTipChart.gridBule.Margin = new Thickness(2, 2, 2, 2);
                         tb3.ToolTipChart.borderC0.CornerRadius = new CornerRadius(2, 2, 0, 0);
@@ -1152,7 +1152,7 @@ namespace obbevan {
                         tb3.ToolTipChart.tblockRemOrOver.Foreground = System.Windows.Media.Brushes.Green;
                         tb3.ToolTipChart.tblockRemOrOver.Text = Remaining;
                         tb3.ToolTipChart.tblockSpending.Foreground = System.Windows.Media.Brushes.Green;
-                        tb3.ToolTipChart.tblockSpending.Text = StringToDecimal(Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1) - Adatlista2[i].Ssum / 2) + " " + MainWindow.Currencies[0].Code;
+                        tb3.ToolTipChart.tblockSpending.Text = StringToDecimal(Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1) - rangeSum) + " " + MainWindow.Currencies[0].Code;
                         tb3.ToolTipChart.tblockMLim.Text = Limit;
                     }
                 } else {
@@ -1182,10 +1182,10 @@ namespace obbevan {
                     tb3.tblockButton.Foreground = Brushes.Black;
                     tb3.brdBackGround.Background = Brushes.White;
                 }
-                if ((Adatlista1[i].Limit >= 0) && (Adatlista2[i].Ssum / 2 > Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))) {
+                if ((Adatlista1[i].Limit >= 0) && (rangeSum > Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))) {
                     tb3.tblockButton.Foreground = scb6;
                 }
-                if ((Adatlista1[i].Limit >= 0) && (Adatlista2[i].Ssum / 2 <= Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))) {
+                if ((Adatlista1[i].Limit >= 0) && (rangeSum <= Adatlista1[i].Limit * (Adatlista2[i].Sum.Count - 1))) {
                     tb3.tblockButton.Foreground = scb7;
                 }
                 if ((Adatlista1[i].Type < 4) | (Adatlista1[i].Type == 6)) {
