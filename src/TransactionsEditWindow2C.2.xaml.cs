@@ -447,10 +447,9 @@ namespace obbevan
             int storedSelection = lstvEvent.SelectedIndex;
             if (lstvEvent.SelectedIndex != -1)
             {
-                // EventConn maps list rows (List) to indices in MainWindow.Events (Trans).
-                // Removing by those stored indices while looping shifts the later events down.
-                // With several rows selected, later Trans values may then point to different
-                // events.
+                // EventConn maps list rows (List) to indices in MainWindow.Events (Trans). The
+                // rows follow the order of MainWindow.Events and GetSelectedIndicesEvent gives
+                // them from the highest down, so each removal leaves the later indices valid.
                 GetSelectedIndicesEvent();
                 foreach (int selectedIndexEvent in selectedIndicesEvent)
                 {
@@ -600,7 +599,7 @@ namespace obbevan
                 }
                 // SelectedIndex can be -1 even when SelectedValue is not null. Convert.ToByte
                 // throws OverflowException on -1.
-                if ((cboxPriority.SelectedValue != null) || (cboxPriority.SelectedIndex != -1))
+                if ((cboxPriority.SelectedValue != null) && (cboxPriority.SelectedIndex != -1))
                 {
                     priority = Convert.ToByte(cboxPriority.SelectedIndex);
                 }
@@ -759,12 +758,11 @@ namespace obbevan
                                     {
                                         priority2 = Convert.ToByte(cboxPriority.SelectedIndex);
                                     }
-                                    // The not-modified case is reversed from the other fields. A
-                                    // priority of 0 is written to every event, and any other value
-                                    // keeps the event's own priority.
+                                    // In the not-modified case, a nonzero priority is written to
+                                    // every event, and 0 keeps the event's own priority.
                                     if (!IsEventPriorityModified)
                                     {
-                                        if (priority2 == 0)
+                                        if (priority2 != 0)
                                         {
                                             priority1 = priority2;
                                         }
@@ -802,12 +800,12 @@ namespace obbevan
                                     // Each event in a multi-edit keeps its own attachments and
                                     // links. The copies taken at the start from the form are
                                     // discarded here.
-                                    Attachments_localEstore.Clear();
+                                    Attachments_localEstore = new ObservableCollection<AttachedFile>();
                                     foreach (AttachedFile at in MainWindow.Events[tConn.Trans].AttachedFiles)
                                     {
                                         Attachments_localEstore.Add(at);
                                     }
-                                    Links_localEstore.Clear();
+                                    Links_localEstore = new ObservableCollection<Links>();
                                     foreach (Links lt in MainWindow.Events[tConn.Trans].Links)
                                     {
                                         Links_localEstore.Add(lt);
