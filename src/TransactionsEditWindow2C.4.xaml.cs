@@ -93,11 +93,11 @@ namespace obbevan {
 					foreach (int i in selectedIndices) {
 						foreach (TransConnection tc in TransConn) {
 							if ((decimal)i == tc.List && (MainWindow.Transactions[tc.Trans].RTransNo == 0)) {
-								ocAF.Clear();
+								ocAF = new ObservableCollection<AttachedFile>();
 								foreach (AttachedFile af in MainWindow.Transactions[tc.Trans].AttachedFiles) { //clone
 									ocAF.Add(af);
 								}
-								ocL.Clear();
+								ocL = new ObservableCollection<Links>();
 								foreach (Links l in MainWindow.Transactions[tc.Trans].Links) { //clone
 									ocL.Add(l);
 								}
@@ -288,9 +288,18 @@ namespace obbevan {
 				foreach (int i in selectedIndicesEvent) {
 					foreach (TransConnection tc in EventConn) {
 						if ((decimal)i == tc.List) {
-							// Inserts the existing Event object at its own index, so the original
-							// moves one place down and both entries refer to the same object.
-							MainWindow.Events.Insert(tc.Trans, MainWindow.Events[tc.Trans]);
+							// Inserts a copy of the event at its own index, so the original moves one
+							// place down and the copy is a separate object.
+							MainWindow.Events.Insert(tc.Trans, new Event(
+								MainWindow.Events[tc.Trans].Subject,
+								MainWindow.Events[tc.Trans].Date_Time,
+								MainWindow.Events[tc.Trans].Category,
+								MainWindow.Events[tc.Trans].Priority,
+								MainWindow.Events[tc.Trans].Note,
+								MainWindow.Events[tc.Trans].Where,
+								MainWindow.Events[tc.Trans].AttachedFiles,
+								MainWindow.Events[tc.Trans].Links
+								));
 						}
 					}
 				}
