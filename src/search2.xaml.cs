@@ -287,9 +287,9 @@ namespace obbevan
                 hs.Add(temp);
             }
 
-            // Set again after the Add because SortedSet sends no change notice, so the control
-            // would not show the added item.
-            tboxName.ItemsSource = hs;
+            // A new list is set after the Add: SortedSet sends no change notice, and setting the
+            // same set again changes nothing, so the control would not show the added item.
+            tboxName.ItemsSource = new List<String>(hs);
 
             if (temp != "")
             {
@@ -315,7 +315,7 @@ namespace obbevan
                 hs.Add(temp);
             }
 
-            tboxSubject.ItemsSource = hs;
+            tboxSubject.ItemsSource = new List<String>(hs);
 
             if (temp != "")
             {
