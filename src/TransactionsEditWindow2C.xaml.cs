@@ -415,7 +415,7 @@ namespace obbevan {
                                     // source account and a matching income into cboxAccountsTo,
                                     // with the same name, amount, date and category. Only the
                                     // first entry carries the attachments and links.
-                                    if (cboxTransfer.IsChecked == true) {						
+                                    if (cboxTransfer.IsChecked == true && cboxTransfer.Visibility == Visibility.Visible) {						
                                         MainWindow.Transactions.Add(new Transact(income, tboxName.Text, res, Convert.ToDateTime(dpDate.SelectedDate), lcat, lsubcat, lacc2, tboxNote.Text, 0, Convert.ToBoolean(imgReminderC.Visibility == Visibility.Visible), lpayee, "", "", "", "", "", new ObservableCollection<AttachedFile>(), new ObservableCollection<Links>()));
                                     }
                                     MainWindow.NeedDocumentSave = true;
