@@ -633,7 +633,7 @@ namespace obbevan
                 {
                     // File.Open with only a mode requests read-write access, so a file that can
                     // only be read lands in the outer catch.
-                    using (StreamReader sr = new StreamReader(System.IO.File.Open(LanguageFile, FileMode.Open), Encoding.UTF8))
+                    using (StreamReader sr = new StreamReader(System.IO.File.Open(LanguageFile, FileMode.Open, FileAccess.Read, FileShare.Read), Encoding.UTF8))
                     {
                         try
                         {

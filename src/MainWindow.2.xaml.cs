@@ -482,7 +482,7 @@ namespace obbevan
             {
                 try
                 {
-                    using (StreamReader reader = new StreamReader(File.Open(LanguageFile, FileMode.Open), Encoding.UTF8))
+                    using (StreamReader reader = new StreamReader(File.Open(LanguageFile, FileMode.Open, FileAccess.Read, FileShare.Read), Encoding.UTF8))
                     {
                         try
                         {
