@@ -789,7 +789,7 @@ namespace obbevan
             #region load private version number
             // Only the version string and the password field are read here; the full content is
             // read by the versioned overload.
-            using (BinaryReader w = new BinaryReader(File.Open(documentFileName, FileMode.Open)))
+            using (BinaryReader w = new BinaryReader(File.Open(documentFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
             {
                 try
                 {

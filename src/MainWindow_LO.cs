@@ -604,7 +604,7 @@ namespace obbevan
             {
                 // A failure to open the file is caught by the outer catch and marks the load as
                 // failed, so the dialog and backup steps below are skipped.
-                using (BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open)))
+                using (BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                 {
                     #region read
 
@@ -857,7 +857,7 @@ namespace obbevan
         {
             try
             {
-                using (BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open)))
+                using (BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                 {
                     #region alpha read
 

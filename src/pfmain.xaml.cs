@@ -845,7 +845,7 @@ namespace obbevan
         private void LoadMobileDocument(string mobileFileName)
         {
             ClearDocumentData();
-            using (var file = new StreamReader(File.Open(mobileFileName, FileMode.Open), Encoding.UTF8))
+            using (var file = new StreamReader(File.Open(mobileFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), Encoding.UTF8))
             {
                 string line;
                 string mode = "";
