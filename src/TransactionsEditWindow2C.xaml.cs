@@ -720,15 +720,15 @@ namespace obbevan {
                                                     expense2 = 0;
                                                 }
 
-                                                // att and lin are refilled from each entry's own
+                                                // att and lin are made anew from each entry's own
                                                 // attachments and links, so a bulk edit never moves
                                                 // files or links from one entry to another.
-                                                att.Clear();
+                                                att = new ObservableCollection<AttachedFile>();
                                                 foreach (var i in MainWindow.Transactions[a.Trans].AttachedFiles) {
                                                     att.Add(i);
                                                 }
 
-                                                lin.Clear();
+                                                lin = new ObservableCollection<Links>();
                                                 foreach (var i in MainWindow.Transactions[a.Trans].Links) {
                                                     lin.Add(i);
                                                 }
