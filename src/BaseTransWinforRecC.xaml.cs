@@ -97,7 +97,7 @@ namespace obbevan
             // has that name.
             if (temp_text != "") set1.Add(temp_text);
 
-            tboxName.ItemsSource = set1;
+            tboxName.ItemsSource = new List<string>(set1);
 
             if (temp_text != "") tboxName.SelectedValue = temp_text;
         }
@@ -299,7 +299,7 @@ namespace obbevan
 
                 if (temp_text != "") set1.Add(temp_text);
 
-                tboxName.ItemsSource = set1;
+                tboxName.ItemsSource = new List<string>(set1);
 
                 if (temp_text != "") tboxName.SelectedValue = temp_text;
             }
@@ -336,7 +336,7 @@ namespace obbevan
 
                 if (temp_text != "") set1.Add(temp_text);
 
-                tboxName.ItemsSource = set1;
+                tboxName.ItemsSource = new List<string>(set1);
 
                 if (temp_text != "") tboxName.SelectedValue = temp_text;
             }

@@ -184,7 +184,7 @@ namespace obbevan
             {
                 nameListEventSorted.Add(tmpCBoxText);
             }
-            tboxSubject.ItemsSource = nameListEventSorted;
+            tboxSubject.ItemsSource = new List<string>(nameListEventSorted);
             if (tmpCBoxText != "")
             {
                 tboxSubject.SelectedValue = tmpCBoxText;

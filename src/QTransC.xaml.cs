@@ -135,7 +135,7 @@ namespace obbevan
                 distinctNameSet.Add(temp);
             }
 
-            this.tboxName.ItemsSource = distinctNameSet;
+            this.tboxName.ItemsSource = new List<string>(distinctNameSet);
 
             if (temp != "")
             {
@@ -620,7 +620,7 @@ namespace obbevan
                     distinctNameSet.Add(temp);
                 }
 
-                this.tboxName.ItemsSource = distinctNameSet;
+                this.tboxName.ItemsSource = new List<string>(distinctNameSet);
 
                 if (temp != "")
                 {
@@ -664,7 +664,7 @@ namespace obbevan
                     distinctNameSet.Add(temp);
                 }
 
-                this.tboxName.ItemsSource = distinctNameSet;
+                this.tboxName.ItemsSource = new List<string>(distinctNameSet);
 
                 if (temp != "")
                 {

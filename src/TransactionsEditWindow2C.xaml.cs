@@ -899,7 +899,7 @@ namespace obbevan {
                 {
                     nls.Add(tbn);
                 }
-                tboxName.ItemsSource = nls;
+                tboxName.ItemsSource = new List<string>(nls);
                 if (tbn != "")
                 {
                     tboxName.SelectedValue = tbn;
@@ -935,7 +935,7 @@ namespace obbevan {
                 if (tbn != "") {
                     nls.Add(tbn);
                 }
-                tboxName.ItemsSource = nls;
+                tboxName.ItemsSource = new List<string>(nls);
                 if (tbn != "")
                 {
                     tboxName.SelectedValue = tbn;
