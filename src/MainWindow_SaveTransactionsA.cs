@@ -529,7 +529,7 @@ namespace obbevan
             Limits_A.Add(new Limit(-255, 0, 0));
             Recurrences_A.Add(new Recurrence(-255, new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day, 0, 0, 0), new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day, 0, 0, 0), 0, 0, 0, 0, false, false, false, false, false, false, false, 0, 0, 0, new Transact(0, "", 0, new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day, 0, 0, 0), "", "", "", "", 0, false, "", "", "", "", "", "", nAF, nL)));
             Events_A.Add(new Event("", new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day, 0, 0, 0), "", 255, "", "", nAF, nL));
-            // Nothing is reported if writing fails. The code after the catch runs in either case.
+            // A failure to write is reported. The code after the catch runs in either case.
             try
             {
                 // File.Create overwrites an existing file. The using block closes the writer, and
@@ -872,7 +872,17 @@ namespace obbevan
                     wr.Write(ReservedDocumentIntParam5);
                 }
             }
-            catch { }
+            catch
+            {
+                string sno = "Unable to access the";
+                string sfile = "file.";
+                string n = "Warning";
+                string snn = ""; string skk = ""; string sm = "";
+                if (MainWindow.Lang.TryGetValue("1735", out snn)) sno = snn;
+                if (MainWindow.Lang.TryGetValue("1737", out skk)) sfile = skk;
+                if (MainWindow.Lang.TryGetValue("9800", out sm)) n = sm;
+                Microsoft.Windows.Controls.MessageBox.Show(sno + " " + fileName + " " + sfile, n, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+            }
 
             needUpdate = false;
             // These RemoveAt calls remove the markers added to the live lists before writing. They
