@@ -36,84 +36,95 @@ namespace obbevan
             // nothing is written.
             if (result != null && (bool)result)
             {
-                if (pfCalendar.Visibility == System.Windows.Visibility.Visible)
+                try
                 {
-                    // Rendering at 96 DPI makes one pixel per device-independent unit. The cast
-                    // truncates fractional widths and heights.
-                    var render = new RenderTargetBitmap((int)pfCalendar.ActualWidth, (int)pfCalendar.ActualHeight, 96, 96, PixelFormats.Default);
-                    render.Render(pfCalendar);
-                    // FileMode.Create overwrites an existing file at the chosen path.
-                    using (var outStream = new FileStream(dlg.FileName, FileMode.Create))
+                    if (pfCalendar.Visibility == System.Windows.Visibility.Visible)
                     {
-                        BitmapEncoder encoder;
+                        // Rendering at 96 DPI makes one pixel per device-independent unit. The cast
+                        // truncates fractional widths and heights.
+                        var render = new RenderTargetBitmap((int)pfCalendar.ActualWidth, (int)pfCalendar.ActualHeight, 96, 96, PixelFormats.Default);
+                        render.Render(pfCalendar);
+                        // FileMode.Create overwrites an existing file at the chosen path.
+                        using (var outStream = new FileStream(dlg.FileName, FileMode.Create))
+                        {
+                            BitmapEncoder encoder;
 
-                        // The encoder is chosen from the dialog's FilterIndex, not from the
-                        // extension of the typed file name.
-                        if (dlg.FilterIndex == 2)
-                            encoder = new BmpBitmapEncoder();
-                        else if (dlg.FilterIndex == 3)
-                            encoder = new JpegBitmapEncoder();
-                        else if (dlg.FilterIndex == 4)
-                            encoder = new GifBitmapEncoder();
-                        else if (dlg.FilterIndex == 5)
-                            encoder = new TiffBitmapEncoder();
-                        else
-                            encoder = new PngBitmapEncoder();
+                            // The encoder is chosen from the dialog's FilterIndex, not from the
+                            // extension of the typed file name.
+                            if (dlg.FilterIndex == 2)
+                                encoder = new BmpBitmapEncoder();
+                            else if (dlg.FilterIndex == 3)
+                                encoder = new JpegBitmapEncoder();
+                            else if (dlg.FilterIndex == 4)
+                                encoder = new GifBitmapEncoder();
+                            else if (dlg.FilterIndex == 5)
+                                encoder = new TiffBitmapEncoder();
+                            else
+                                encoder = new PngBitmapEncoder();
 
-                        // The bitmap is added as a single frame, so every format gets a one-image
-                        // file.
-                        encoder.Frames.Add(BitmapFrame.Create(render));
-                        encoder.Save(outStream);
+                            // The bitmap is added as a single frame, so every format gets a one-image
+                            // file.
+                            encoder.Frames.Add(BitmapFrame.Create(render));
+                            encoder.Save(outStream);
+                        }
+                    }
+
+                    if (pfStatistics.Visibility == System.Windows.Visibility.Visible)
+                    {
+                        // Only gridStat is rendered for statistics, not the whole statistics control.
+                        var render = new RenderTargetBitmap((int)pfStatistics.gridStat.ActualWidth, (int)pfStatistics.gridStat.ActualHeight, 96, 96, PixelFormats.Default);
+                        render.Render(pfStatistics.gridStat);
+                        using (var outStream = new FileStream(dlg.FileName, FileMode.Create))
+                        {
+                            BitmapEncoder encoder;
+
+                            if (dlg.FilterIndex == 2)
+                                encoder = new BmpBitmapEncoder();
+                            else if (dlg.FilterIndex == 3)
+                                encoder = new JpegBitmapEncoder();
+                            else if (dlg.FilterIndex == 4)
+                                encoder = new GifBitmapEncoder();
+                            else if (dlg.FilterIndex == 5)
+                                encoder = new TiffBitmapEncoder();
+                            else
+                                encoder = new PngBitmapEncoder();
+
+                            encoder.Frames.Add(BitmapFrame.Create(render));
+                            encoder.Save(outStream);
+                        }
+                    }
+
+                    if (pfReports.Visibility == System.Windows.Visibility.Visible)
+                    {
+                        var render = new RenderTargetBitmap((int)pfReports.ActualWidth, (int)pfReports.ActualHeight, 96, 96, PixelFormats.Default);
+                        render.Render(pfReports);
+                        using (var outStream = new FileStream(dlg.FileName, FileMode.Create))
+                        {
+                            BitmapEncoder encoder;
+
+                            if (dlg.FilterIndex == 2)
+                                encoder = new BmpBitmapEncoder();
+                            else if (dlg.FilterIndex == 3)
+                                encoder = new JpegBitmapEncoder();
+                            else if (dlg.FilterIndex == 4)
+                                encoder = new GifBitmapEncoder();
+                            else if (dlg.FilterIndex == 5)
+                                encoder = new TiffBitmapEncoder();
+                            else
+                                encoder = new PngBitmapEncoder();
+
+                            encoder.Frames.Add(BitmapFrame.Create(render));
+                            encoder.Save(outStream);
+                        }
                     }
                 }
-
-                if (pfStatistics.Visibility == System.Windows.Visibility.Visible)
+                catch (Exception ex)
                 {
-                    // Only gridStat is rendered for statistics, not the whole statistics control.
-                    var render = new RenderTargetBitmap((int)pfStatistics.gridStat.ActualWidth, (int)pfStatistics.gridStat.ActualHeight, 96, 96, PixelFormats.Default);
-                    render.Render(pfStatistics.gridStat);
-                    using (var outStream = new FileStream(dlg.FileName, FileMode.Create))
-                    {
-                        BitmapEncoder encoder;
-
-                        if (dlg.FilterIndex == 2)
-                            encoder = new BmpBitmapEncoder();
-                        else if (dlg.FilterIndex == 3)
-                            encoder = new JpegBitmapEncoder();
-                        else if (dlg.FilterIndex == 4)
-                            encoder = new GifBitmapEncoder();
-                        else if (dlg.FilterIndex == 5)
-                            encoder = new TiffBitmapEncoder();
-                        else
-                            encoder = new PngBitmapEncoder();
-
-                        encoder.Frames.Add(BitmapFrame.Create(render));
-                        encoder.Save(outStream);
-                    }
-                }
-
-                if (pfReports.Visibility == System.Windows.Visibility.Visible)
-                {
-                    var render = new RenderTargetBitmap((int)pfReports.ActualWidth, (int)pfReports.ActualHeight, 96, 96, PixelFormats.Default);
-                    render.Render(pfReports);
-                    using (var outStream = new FileStream(dlg.FileName, FileMode.Create))
-                    {
-                        BitmapEncoder encoder;
-
-                        if (dlg.FilterIndex == 2)
-                            encoder = new BmpBitmapEncoder();
-                        else if (dlg.FilterIndex == 3)
-                            encoder = new JpegBitmapEncoder();
-                        else if (dlg.FilterIndex == 4)
-                            encoder = new GifBitmapEncoder();
-                        else if (dlg.FilterIndex == 5)
-                            encoder = new TiffBitmapEncoder();
-                        else
-                            encoder = new PngBitmapEncoder();
-
-                        encoder.Frames.Add(BitmapFrame.Create(render));
-                        encoder.Save(outStream);
-                    }
+                    // A path that cannot be written, such as a read-only or locked file, is reported
+                    // instead of ending the program.
+                    string warning = "Warning";
+                    if (Lang.TryGetValue("9800", out str)) warning = str;
+                    Microsoft.Windows.Controls.MessageBox.Show(ex.Message, warning, MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             }
         }

@@ -445,25 +445,36 @@ namespace obbevan
                 RenderTargetBitmap rtb = new RenderTargetBitmap((int)Chart0.ActualWidth, (int)Chart0.ActualHeight, 96d, 96d, System.Windows.Media.PixelFormats.Default);
                 rtb.Render(Chart0);
 
-                using (FileStream stream = new FileStream(save.FileName, FileMode.Create))
+                try
                 {
-                    BitmapEncoder pngImage;
-                    // FilterIndex starts at 1 and follows the filter string's order: 2 BMP, 3
-                    // JPEG, 4 GIF, 5 TIFF. Any other index, including 1, gives PNG whatever
-                    // extension the user typed.
-                    if (save.FilterIndex == 2)
-                    { pngImage = new BmpBitmapEncoder(); }
-                    else if (save.FilterIndex == 3)
-                    { pngImage = new JpegBitmapEncoder(); }
-                    else if (save.FilterIndex == 4)
-                    { pngImage = new GifBitmapEncoder(); }
-                    else if (save.FilterIndex == 5)
-                    { pngImage = new TiffBitmapEncoder(); }
-                    else
-                    { pngImage = new PngBitmapEncoder(); }
+                    using (FileStream stream = new FileStream(save.FileName, FileMode.Create))
+                    {
+                        BitmapEncoder pngImage;
+                        // FilterIndex starts at 1 and follows the filter string's order: 2 BMP, 3
+                        // JPEG, 4 GIF, 5 TIFF. Any other index, including 1, gives PNG whatever
+                        // extension the user typed.
+                        if (save.FilterIndex == 2)
+                        { pngImage = new BmpBitmapEncoder(); }
+                        else if (save.FilterIndex == 3)
+                        { pngImage = new JpegBitmapEncoder(); }
+                        else if (save.FilterIndex == 4)
+                        { pngImage = new GifBitmapEncoder(); }
+                        else if (save.FilterIndex == 5)
+                        { pngImage = new TiffBitmapEncoder(); }
+                        else
+                        { pngImage = new PngBitmapEncoder(); }
 
-                    pngImage.Frames.Add(BitmapFrame.Create(rtb));
-                    pngImage.Save(stream);
+                        pngImage.Frames.Add(BitmapFrame.Create(rtb));
+                        pngImage.Save(stream);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    // A path that cannot be written, such as a read-only or locked file, is reported
+                    // instead of ending the program.
+                    string warning = "Warning";
+                    if (MainWindow.Lang.TryGetValue("9800", out tempString)) { warning = tempString; }
+                    Microsoft.Windows.Controls.MessageBox.Show(ex.Message, warning, MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             }
         }

@@ -960,7 +960,16 @@ namespace obbevan
             {
                 // The writer overwrites any existing file. Sections are written in the same order
                 // and with the same header text the loader expects.
-                var file = new StreamWriter(sfd.FileName, false, Encoding.UTF8);
+                StreamWriter file;
+                try { file = new StreamWriter(sfd.FileName, false, Encoding.UTF8); }
+                catch (Exception ex)
+                {
+                    string warning = "Warning";
+                    string str;
+                    if (Lang.TryGetValue("9800", out str)) warning = str;
+                    Microsoft.Windows.Controls.MessageBox.Show(ex.Message, warning, MessageBoxButton.OK, MessageBoxImage.Warning);
+                    return;
+                }
 
                 // The Parameters header is written with no lines after it.
                 file.WriteLine("[Parameters]");
