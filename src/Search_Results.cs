@@ -306,7 +306,7 @@ namespace obbevan
         }
 
         // The sub-criteria below have no handler in the other pieces; they enable their input the
-        // way Search.2 does for the main criteria.
+        // way Search_Criteria does for the main criteria.
         private void cboxTypeSR_Checked(object sender, RoutedEventArgs e)
         {
             comboboxTypeSR.IsEnabled = true;
