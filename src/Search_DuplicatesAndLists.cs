@@ -22,7 +22,6 @@ namespace obbevan {
             string text2;
             string text3;
             string text4;
-            int num2;
             var transactionCount = MainWindow.Transactions.Count;
             var trialLimit = MainWindow.transactionsInTrial;
             // The trial gate stops the whole duplicate once the document holds trialLimit
@@ -51,15 +50,13 @@ namespace obbevan {
                 // null here and filled in just below. With the defaults and 60 transactions this
                 // gives "Warning: Number of transactions in current document: 60".
                 var titleParts = new string[] { strH, ": ", text, " ", null };
-                int num = 4;
-                num2 = MainWindow.Transactions.Count;
-                titleParts[num] = num2.ToString();
+                titleParts[4] = MainWindow.Transactions.Count.ToString();
                 Microsoft.Windows.Controls.MessageBox.Show(message, string.Concat(titleParts), MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
             }
             // The first selected index is kept so the selection can be restored after the search
             // is re-run.
-            int num3 = this.lstvTrans.SelectedIndex;
+            int oldSelectedIndex = this.lstvTrans.SelectedIndex;
             if (this.lstvTrans.SelectedIndex != -1) {
                 // These are reset before the dialog opens so that closing or cancelling it leaves
                 // duplicateSpecOK false. In that case nothing is added. Values left over from an
@@ -68,15 +65,15 @@ namespace obbevan {
                 Search.duplicateRemindChange = false;
                 Search.duplicateVoidChange = false;
                 Search.duplicateShowChange = false;
-                int num4 = 0;
-                int num5 = 0;
-                int num6 = 0;
+                int remindCount = 0;
+                int voidCount = 0;
+                int showCount = 0;
                 DuplicateSpecC duplicateSpecC = new DuplicateSpecC();
                 duplicateSpecC.Owner = this;
                 this.GetSelectedIndices();
                 var indexEnumerator = this.selectedIndices.GetEnumerator();
                 while (indexEnumerator.MoveNext()) {
-                    int num7 = indexEnumerator.Current;
+                    int selectedRow = indexEnumerator.Current;
                     var connEnumerator = this.TransConn.GetEnumerator();
                     while (connEnumerator.MoveNext()) {
                         TransConnection transConnection = connEnumerator.Current;
@@ -84,15 +81,15 @@ namespace obbevan {
                         // index in MainWindow.Transactions (Trans). Only rows whose transaction
                         // has RTransNo 0 are counted here, and the same test is applied again when
                         // copying. This keeps the counts and the copies in step.
-                        if (((decimal)num7 == transConnection.List) && (MainWindow.Transactions[transConnection.Trans].RTransNo == 0)) {
+                        if ((selectedRow == transConnection.List) && (MainWindow.Transactions[transConnection.Trans].RTransNo == 0)) {
                             if (MainWindow.Transactions[transConnection.Trans].Remind) {
-                                num4++;
+                                remindCount++;
                             }
                             if (StringToBool(MainWindow.Transactions[transConnection.Trans].StrforBool, 0)) {
-                                num5++;
+                                voidCount++;
                             }
                             if (this.StringToBool(MainWindow.Transactions[transConnection.Trans].StrforBool, 1)) {
-                                num6++;
+                                showCount++;
                             }
                         }
                     }
@@ -101,13 +98,13 @@ namespace obbevan {
                 // The count must equal SelectedItems.Count exactly. So if any selected row was
                 // skipped for RTransNo, or a row matched more than one connection, the totals
                 // differ and the dialog opens with the flag unset.
-                if (num4 == this.lstvTrans.SelectedItems.Count) {
+                if (remindCount == this.lstvTrans.SelectedItems.Count) {
                     duplicateSpecC.duplicateRemindSelect = true;
                 }
-                if (num5 == this.lstvTrans.SelectedItems.Count) {
+                if (voidCount == this.lstvTrans.SelectedItems.Count) {
                     duplicateSpecC.duplicateVoidSelect = true;
                 }
-                if (num6 == this.lstvTrans.SelectedItems.Count) {
+                if (showCount == this.lstvTrans.SelectedItems.Count) {
                     duplicateSpecC.duplicateShowSelect = true;
                 }
                 // Type 1 opens the dialog for transactions. The events handler uses 3.
@@ -120,35 +117,35 @@ namespace obbevan {
                     // because a sort would move those indices.
                     var indexEnumerator2 = this.selectedIndices.GetEnumerator();
                     while (indexEnumerator2.MoveNext()) {
-                        int num8 = indexEnumerator2.Current;
+                        int selectedRow = indexEnumerator2.Current;
                         var connEnumerator2 = this.TransConn.GetEnumerator();
                         while (connEnumerator2.MoveNext()) {
                             TransConnection transConnection2 = connEnumerator2.Current;
                             // This must match the filter used when counting above. Otherwise the
                             // pre-selected flags would describe a different set of rows than the
                             // one being copied.
-                            if (((decimal)num8 == transConnection2.List) && (MainWindow.Transactions[transConnection2.Trans].RTransNo == 0)) {
-                                bool remind2;
+                            if ((selectedRow == transConnection2.List) && (MainWindow.Transactions[transConnection2.Trans].RTransNo == 0)) {
+                                bool remind;
                                 // Each flag is handled on its own. The dialog's value is used only
                                 // if the user changed that flag, otherwise the source
                                 // transaction's value is kept. For example, changing only Void
                                 // copies Remind and Show from each source as they were.
                                 if (Search.duplicateRemindChange) {
-                                    remind2 = Search.duplicateRemind;
+                                    remind = Search.duplicateRemind;
                                 } else {
-                                    remind2 = MainWindow.Transactions[transConnection2.Trans].Remind;
+                                    remind = MainWindow.Transactions[transConnection2.Trans].Remind;
                                 }
-                                bool b2;
+                                bool vo;
                                 if (Search.duplicateVoidChange) {
-                                    b2 = Search.duplicateVoid;
+                                    vo = Search.duplicateVoid;
                                 } else {
-                                    b2 = this.StringToBool(MainWindow.Transactions[transConnection2.Trans].StrforBool, 0);
+                                    vo = this.StringToBool(MainWindow.Transactions[transConnection2.Trans].StrforBool, 0);
                                 }
-                                bool b3;
+                                bool show;
                                 if (Search.duplicateShowChange) {
-                                    b3 = Search.duplicateShow;
+                                    show = Search.duplicateShow;
                                 } else {
-                                    b3 = this.StringToBool(MainWindow.Transactions[transConnection2.Trans].StrforBool, 1);
+                                    show = this.StringToBool(MainWindow.Transactions[transConnection2.Trans].StrforBool, 1);
                                 }
                                 // The copy takes every field from the source except the date,
                                 // which is always duplicateSpecDate, and the three flags chosen
@@ -158,8 +155,8 @@ namespace obbevan {
                                     , MainWindow.Transactions[transConnection2.Trans].Name, MainWindow.Transactions[transConnection2.Trans].Price
                                     , Search.duplicateSpecDate, MainWindow.Transactions[transConnection2.Trans].Category, MainWindow.Transactions[transConnection2.Trans].SubCategory
                                     , MainWindow.Transactions[transConnection2.Trans].Account, MainWindow.Transactions[transConnection2.Trans].Note
-                                    , MainWindow.Transactions[transConnection2.Trans].RTransNo, remind2, MainWindow.Transactions[transConnection2.Trans].Payee, MainWindow.Transactions[transConnection2.Trans].Spender
-                                    , this.BoolToString2(b2, b3)
+                                    , MainWindow.Transactions[transConnection2.Trans].RTransNo, remind, MainWindow.Transactions[transConnection2.Trans].Payee, MainWindow.Transactions[transConnection2.Trans].Spender
+                                    , this.BoolToString2(vo, show)
                                     , MainWindow.Transactions[transConnection2.Trans].Tag1, MainWindow.Transactions[transConnection2.Trans].Tag2, MainWindow.Transactions[transConnection2.Trans].Tag3
                                     , MainWindow.Transactions[transConnection2.Trans].AttachedFiles, MainWindow.Transactions[transConnection2.Trans].Links));
                             }
@@ -175,34 +172,25 @@ namespace obbevan {
                     // Restore the earlier row if the refreshed list is still long enough,
                     // otherwise select the row above it. If the old index was 0 and the list is
                     // now empty, this sets -1, which clears the selection.
-                    if (this.lstvTrans.Items.Count > num3) {
-                         this.lstvTrans.SelectedIndex = num3;
+                    if (this.lstvTrans.Items.Count > oldSelectedIndex) {
+                         this.lstvTrans.SelectedIndex = oldSelectedIndex;
                         return;
                     }
-                     this.lstvTrans.SelectedIndex = num3 - 1;
+                     this.lstvTrans.SelectedIndex = oldSelectedIndex - 1;
                 }
             }
         }
         private void cmDuplicateEvent_Click(object sender, RoutedEventArgs e) {
-            int num = this.lstvEvent.SelectedIndex;
-            int num2 = 0;
+            int oldSelectedIndex = this.lstvEvent.SelectedIndex;
             if (this.lstvEvent.SelectedIndex != -1) {
-                int num3 = 0;
-                var eventEnumerator = MainWindow.Events.GetEnumerator();
-                while (eventEnumerator.MoveNext()) {
-                    Event event2 = eventEnumerator.Current;
-                    num3++;
-                    int selectedIndex = this.lstvEvent.SelectedIndex;
-                    num2++;
-                }
                 this.GetSelectedIndicesEvent();
                 var indexEnumerator = this.selectedIndicesEvent.GetEnumerator();
                 while (indexEnumerator.MoveNext()) {
-                    int num4 = indexEnumerator.Current;
+                    int selectedRow = indexEnumerator.Current;
                     var connEnumerator = this.EventConn.GetEnumerator();
                     while (connEnumerator.MoveNext()) {
                         TransConnection transConnection = connEnumerator.Current;
-                        if ((decimal)num4 == transConnection.List) {
+                        if (selectedRow == transConnection.List) {
                             MainWindow.Events.Insert(transConnection.Trans, new Event(MainWindow.Events[transConnection.Trans].Subject, MainWindow.Events[transConnection.Trans].Date_Time
                                 , MainWindow.Events[transConnection.Trans].Category, MainWindow.Events[transConnection.Trans].Priority, MainWindow.Events[transConnection.Trans].Note, MainWindow.Events[transConnection.Trans].Where, MainWindow.Events[transConnection.Trans].AttachedFiles, MainWindow.Events[transConnection.Trans].Links));
                         }
@@ -217,35 +205,26 @@ namespace obbevan {
                  this.btnSearch1_Click(this, null);
                 // Same restore rule as for transactions: keep the old row if it still exists,
                 // otherwise select the row above it.
-                if (this.lstvEvent.Items.Count > num) {
-                    this.lstvEvent.SelectedIndex = num;
+                if (this.lstvEvent.Items.Count > oldSelectedIndex) {
+                    this.lstvEvent.SelectedIndex = oldSelectedIndex;
                     return;
                 }
-                this.lstvEvent.SelectedIndex = num - 1;
+                this.lstvEvent.SelectedIndex = oldSelectedIndex - 1;
             }
         }
         private void cmDuplicateEventToday_Click(object sender, RoutedEventArgs e) {
-            int num = this.lstvEvent.SelectedIndex;
-            int num2 = 0;
+            int oldSelectedIndex = this.lstvEvent.SelectedIndex;
             if (this.lstvEvent.SelectedIndex != -1) {
-                int num3 = 0;
-                var eventEnumerator = MainWindow.Events.GetEnumerator();
-                while (eventEnumerator.MoveNext()) {
-                    Event event2 = eventEnumerator.Current;
-                    num3++;
-                    int selectedIndex = this.lstvEvent.SelectedIndex;
-                    num2++;
-                }
                 this.GetSelectedIndicesEvent();
                 var indexEnumerator = this.selectedIndicesEvent.GetEnumerator();
                 while (indexEnumerator.MoveNext()) {
-                    int num4 = indexEnumerator.Current;
+                    int selectedRow = indexEnumerator.Current;
                     var connEnumerator = this.EventConn.GetEnumerator();
                     while (connEnumerator.MoveNext()) {
                         TransConnection transConnection = connEnumerator.Current;
                         // EventConn maps rows of lstvEvent to indices in MainWindow.Events, in the
                         // same way TransConn does for transactions.
-                        if ((decimal)num4 == transConnection.List) {
+                        if (selectedRow == transConnection.List) {
                             // The new event is appended, so the indices held by EventConn stay
                             // valid for the rest of the loop. Sorting waits until after the loop.
                             MainWindow.Events.Add(new Event(MainWindow.Events[transConnection.Trans].Subject
@@ -260,33 +239,24 @@ namespace obbevan {
                  MainWindow.IsTransChange = true;
                  MainWindow.needUpdate = true;
                  this.btnSearch1_Click(this, null);
-                if (this.lstvEvent.Items.Count > num) {
-                    this.lstvEvent.SelectedIndex = num;
+                if (this.lstvEvent.Items.Count > oldSelectedIndex) {
+                    this.lstvEvent.SelectedIndex = oldSelectedIndex;
                     return;
                 }
-                this.lstvEvent.SelectedIndex = num - 1;
+                this.lstvEvent.SelectedIndex = oldSelectedIndex - 1;
             }
         }
         private void cmDuplicateEventYesterday_Click(object sender, RoutedEventArgs e) {
-            int num = this.lstvEvent.SelectedIndex;
-            int num2 = 0;
+            int oldSelectedIndex = this.lstvEvent.SelectedIndex;
             if (this.lstvEvent.SelectedIndex != -1) {
-                int num3 = 0;
-                var eventEnumerator = MainWindow.Events.GetEnumerator();
-                while (eventEnumerator.MoveNext()) {
-                    Event event2 = eventEnumerator.Current;
-                    num3++;
-                    int selectedIndex = this.lstvEvent.SelectedIndex;
-                    num2++;
-                }
                 this.GetSelectedIndicesEvent();
                 var indexEnumerator = this.selectedIndicesEvent.GetEnumerator();
                 while (indexEnumerator.MoveNext()) {
-                    int num4 = indexEnumerator.Current;
+                    int selectedRow = indexEnumerator.Current;
                     var connEnumerator = this.EventConn.GetEnumerator();
                     while (connEnumerator.MoveNext()) {
                         TransConnection transConnection = connEnumerator.Current;
-                        if ((decimal)num4 == transConnection.List) {
+                        if (selectedRow == transConnection.List) {
                             MainWindow.Events.Add(new Event(MainWindow.Events[transConnection.Trans].Subject
                                 , new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day
                                 , MainWindow.Events[transConnection.Trans].Date_Time.Hour, MainWindow.Events[transConnection.Trans].Date_Time.Minute, MainWindow.Events[transConnection.Trans].Date_Time.Second).AddDays(-1.0)
@@ -299,16 +269,15 @@ namespace obbevan {
                  MainWindow.IsTransChange = true;
                  MainWindow.needUpdate = true;
                  this.btnSearch1_Click(this, null);
-                if (this.lstvEvent.Items.Count > num) {
-                    this.lstvEvent.SelectedIndex = num;
+                if (this.lstvEvent.Items.Count > oldSelectedIndex) {
+                    this.lstvEvent.SelectedIndex = oldSelectedIndex;
                     return;
                 }
-                this.lstvEvent.SelectedIndex = num - 1;
+                this.lstvEvent.SelectedIndex = oldSelectedIndex - 1;
             }
         }
         private void cmDuplicateEventSpecDate_Click(object sender, RoutedEventArgs e) {
-            int num = this.lstvEvent.SelectedIndex;
-            int num2 = 0;
+            int oldSelectedIndex = this.lstvEvent.SelectedIndex;
             if (this.lstvEvent.SelectedIndex != -1) {
                 DuplicateSpecC duplicateSpecC = new DuplicateSpecC();
                 duplicateSpecC.Owner = this;
@@ -319,22 +288,14 @@ namespace obbevan {
                 // unless duplicateSpecOK comes back true.
                 duplicateSpecC.ShowDialog();
                 if (Search.duplicateSpecOK) {
-                    int num3 = 0;
-                    var eventEnumerator = MainWindow.Events.GetEnumerator();
-                    while (eventEnumerator.MoveNext()) {
-                        Event event2 = eventEnumerator.Current;
-                        num3++;
-                        int selectedIndex = this.lstvEvent.SelectedIndex;
-                        num2++;
-                    }
                     this.GetSelectedIndicesEvent();
                     var indexEnumerator = this.selectedIndicesEvent.GetEnumerator();
                     while (indexEnumerator.MoveNext()) {
-                        int num4 = indexEnumerator.Current;
+                        int selectedRow = indexEnumerator.Current;
                         var connEnumerator = this.EventConn.GetEnumerator();
                         while (connEnumerator.MoveNext()) {
                             TransConnection transConnection = connEnumerator.Current;
-                            if ((decimal)num4 == transConnection.List) {
+                            if (selectedRow == transConnection.List) {
                                 MainWindow.Events.Add(new Event(MainWindow.Events[transConnection.Trans].Subject
                                     , new DateTime(Search.duplicateSpecDate.Year, Search.duplicateSpecDate.Month, Search.duplicateSpecDate.Day
                                     , MainWindow.Events[transConnection.Trans].Date_Time.Hour, MainWindow.Events[transConnection.Trans].Date_Time.Minute, MainWindow.Events[transConnection.Trans].Date_Time.Second)
@@ -347,11 +308,11 @@ namespace obbevan {
                      MainWindow.IsTransChange = true;
                      MainWindow.needUpdate = true;
                      this.btnSearch1_Click(this, null);
-                    if (this.lstvEvent.Items.Count > num) {
-                        this.lstvEvent.SelectedIndex = num;
+                    if (this.lstvEvent.Items.Count > oldSelectedIndex) {
+                        this.lstvEvent.SelectedIndex = oldSelectedIndex;
                         return;
                     }
-                    this.lstvEvent.SelectedIndex = num - 1;
+                    this.lstvEvent.SelectedIndex = oldSelectedIndex - 1;
                 }
             }
         }
@@ -401,7 +362,7 @@ namespace obbevan {
                 // Only SelectedIndex, the first selected row, is used even when several rows are
                 // selected. The list is cleared first, so if no connection matches that row the
                 // window opens empty.
-                if ((decimal)this.lstvTrans.SelectedIndex == transConnection.List) {
+                if (this.lstvTrans.SelectedIndex == transConnection.List) {
                     var transEnumerator = MainWindow.Transactions.GetEnumerator();
                     while (transEnumerator.MoveNext()) {
                         Transact transact = transEnumerator.Current;
@@ -423,7 +384,7 @@ namespace obbevan {
             var connEnumerator = this.TransConn.GetEnumerator();
             while (connEnumerator.MoveNext()) {
                 TransConnection transConnection = connEnumerator.Current;
-                if ((decimal)this.lstvTrans.SelectedIndex == transConnection.List) {
+                if (this.lstvTrans.SelectedIndex == transConnection.List) {
                     var transEnumerator = MainWindow.Transactions.GetEnumerator();
                     while (transEnumerator.MoveNext()) {
                         Transact transact = transEnumerator.Current;
@@ -457,14 +418,14 @@ namespace obbevan {
             var connEnumerator = this.EventConn.GetEnumerator();
             while (connEnumerator.MoveNext()) {
                 TransConnection transConnection = connEnumerator.Current;
-                if ((decimal)this.lstvEvent.SelectedIndex == transConnection.List) {
+                if (this.lstvEvent.SelectedIndex == transConnection.List) {
                     var eventEnumerator = MainWindow.Events.GetEnumerator();
                     while (eventEnumerator.MoveNext()) {
-                        Event event2 = eventEnumerator.Current;
+                        Event ev = eventEnumerator.Current;
                         // Events are matched on Subject, ordinal and case-sensitive. The selected
                         // event is in its own result.
-                        if (event2.Subject == MainWindow.Events[transConnection.Trans].Subject) {
-                            RecEventList.ListEvents.Add(event2);
+                        if (ev.Subject == MainWindow.Events[transConnection.Trans].Subject) {
+                            RecEventList.ListEvents.Add(ev);
                         }
                     }
                     return;
@@ -485,8 +446,7 @@ namespace obbevan {
                 var recurrenceEnumerator = MainWindow.Recurrences.GetEnumerator();
                 while (recurrenceEnumerator.MoveNext()) {
                     Recurrence recurrence = recurrenceEnumerator.Current;
-                    // Convert.ToInt32 throws if a No value cannot be converted to an int.
-                    if (Convert.ToInt32(recurrence.No) == i) {
+                    if (recurrence.No == i) {
                         flag = false;
                         break;
                     }
@@ -503,9 +463,8 @@ namespace obbevan {
         /// checkbox's own handler is what turns the control back on.
         /// </summary>
         private void tboxNameSCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.tboxNameS.IsEnabled;
-            if (!isEnabled) {
-                this.cboxName.IsChecked = new bool?(true);
+            if (!this.tboxNameS.IsEnabled) {
+                this.cboxName.IsChecked = true;
             }
         }
         /// <summary>
@@ -513,73 +472,61 @@ namespace obbevan {
         /// enables the date criterion.
         /// </summary>
         private void cboxDTypeCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.cboxDType.IsEnabled;
-            if (!isEnabled) {
-                this.cboxDate.IsChecked = new bool?(true);
+            if (!this.cboxDType.IsEnabled) {
+                this.cboxDate.IsChecked = true;
             }
         }
         private void dpStartCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.dpStart.IsEnabled;
-            if (!isEnabled) {
-                this.cboxDate.IsChecked = new bool?(true);
+            if (!this.dpStart.IsEnabled) {
+                this.cboxDate.IsChecked = true;
             }
         }
         private void dpEndCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.dpEnd.IsEnabled;
-            if (!isEnabled) {
-                this.cboxDate.IsChecked = new bool?(true);
+            if (!this.dpEnd.IsEnabled) {
+                this.cboxDate.IsChecked = true;
             }
         }
         private void tboxNoteSCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.tboxNoteS.IsEnabled;
-            if (!isEnabled) {
-                this.cboxNote.IsChecked = new bool?(true);
+            if (!this.tboxNoteS.IsEnabled) {
+                this.cboxNote.IsChecked = true;
             }
         }
         /// <summary>
         /// The relation combo and the amount box share cboxAmount.
         /// </summary>
         private void cboxRelCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.cboxRel.IsEnabled;
-            if (!isEnabled) {
-                this.cboxAmount.IsChecked = new bool?(true);
+            if (!this.cboxRel.IsEnabled) {
+                this.cboxAmount.IsChecked = true;
             }
         }
         private void tboxAmountSCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            UIElement amountBox = this.tboxAmountS;
-            bool isEnabled = amountBox.IsEnabled;
-            if (!isEnabled) {
-                this.cboxAmount.IsChecked = new bool?(true);
+            if (!this.tboxAmountS.IsEnabled) {
+                this.cboxAmount.IsChecked = true;
             }
         }
         private void cboxIncExpCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.cboxIncExp.IsEnabled;
-            if (!isEnabled) {
-                this.cboxType.IsChecked = new bool?(true);
+            if (!this.cboxIncExp.IsEnabled) {
+                this.cboxType.IsChecked = true;
             }
         }
         private void cboxCatCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.cboxCat.IsEnabled;
-            if (!isEnabled) {
-                this.cboxCategory.IsChecked = new bool?(true);
+            if (!this.cboxCat.IsEnabled) {
+                this.cboxCategory.IsChecked = true;
             }
         }
         private void cboxAccountSCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.cboxAccountS.IsEnabled;
-            if (!isEnabled) {
-                this.cboxAccount1.IsChecked = new bool?(true);
+            if (!this.cboxAccountS.IsEnabled) {
+                this.cboxAccount1.IsChecked = true;
             }
         }
         private void cboxPayeeSCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.cboxPayeeS.IsEnabled;
-            if (!isEnabled) {
-                this.cboxPayee1.IsChecked = new bool?(true);
+            if (!this.cboxPayeeS.IsEnabled) {
+                this.cboxPayee1.IsChecked = true;
             }
         }
         private void comboboxTypeSRCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.comboboxTypeSR.IsEnabled;
-            if (!isEnabled) {
-                this.cboxTypeSR.IsChecked = new bool?(true);
+            if (!this.comboboxTypeSR.IsEnabled) {
+                this.cboxTypeSR.IsChecked = true;
             }
         }
         /// <summary>
@@ -587,51 +534,43 @@ namespace obbevan {
         /// cboxDate.
         /// </summary>
         private void cboxDType1CC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.cboxDType1.IsEnabled;
-            if (!isEnabled) {
-                this.cboxDate1.IsChecked = new bool?(true);
+            if (!this.cboxDType1.IsEnabled) {
+                this.cboxDate1.IsChecked = true;
             }
         }
         private void dpStart1CC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.dpStart1.IsEnabled;
-            if (!isEnabled) {
-                this.cboxDate1.IsChecked = new bool?(true);
+            if (!this.dpStart1.IsEnabled) {
+                this.cboxDate1.IsChecked = true;
             }
         }
         private void dpEnd1CC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.dpEnd1.IsEnabled;
-            if (!isEnabled) {
-                this.cboxDate1.IsChecked = new bool?(true);
+            if (!this.dpEnd1.IsEnabled) {
+                this.cboxDate1.IsChecked = true;
             }
         }
         private void tboxNameS1CC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.tboxNameS1.IsEnabled;
-            if (!isEnabled) {
-                this.cboxName1.IsChecked = new bool?(true);
+            if (!this.tboxNameS1.IsEnabled) {
+                this.cboxName1.IsChecked = true;
             }
         }
         private void tboxNoteS1CC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.tboxNoteS1.IsEnabled;
-            if (!isEnabled) {
-                this.cboxNote1.IsChecked = new bool?(true);
+            if (!this.tboxNoteS1.IsEnabled) {
+                this.cboxNote1.IsChecked = true;
             }
         }
         private void cboxCat1CC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.cboxCat1.IsEnabled;
-            if (!isEnabled) {
-                this.cboxCategory1.IsChecked = new bool?(true);
+            if (!this.cboxCat1.IsEnabled) {
+                this.cboxCategory1.IsChecked = true;
             }
         }
         private void cboxPrioritySCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.cboxPriorityS.IsEnabled;
-            if (!isEnabled) {
-                this.cboxPriority.IsChecked = new bool?(true);
+            if (!this.cboxPriorityS.IsEnabled) {
+                this.cboxPriority.IsChecked = true;
             }
         }
         private void tboxWhereSCC_MouseUp(object sender, MouseButtonEventArgs e) {
-            bool isEnabled = this.tboxWhereS.IsEnabled;
-            if (!isEnabled) {
-                this.cboxWhere.IsChecked = new bool?(true);
+            if (!this.tboxWhereS.IsEnabled) {
+                this.cboxWhere.IsChecked = true;
             }
         }
         private void btnEditCat2_Click(object sender, RoutedEventArgs e) {
