@@ -141,12 +141,12 @@ namespace obbevan
 
             if (!tboxPresentValue.Value.HasValue)
             {
-                tboxPresentValue.Value = (decimal)0;
+                tboxPresentValue.Value = 0;
             }
 
             if (!tboxRate.Value.HasValue)
             {
-                tboxRate.Value = (decimal)0;
+                tboxRate.Value = 0;
             }
 
             // The order matters. The variables must be loaded before calculating, and both the

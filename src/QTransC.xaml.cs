@@ -1046,13 +1046,13 @@ namespace obbevan
                         {
                             // The last flag string packs the void and show icons as two
                             // characters. For example, void shown and show hidden gives "10".
-                            MainWindow.Transactions.Add(new Transact(IE, this.tboxName.Text, Convert.ToDecimal(num), Convert.ToDateTime(this.dpDate.SelectedDate), cat, _subcat, acc, this.tboxNote.Text, 0, Convert.ToBoolean(imgReminderC.Visibility == Visibility.Visible), payee, "", BoolToString2(imgVoidC.Visibility == Visibility.Visible, imgShowC.Visibility == Visibility.Visible), "", "", "", attachments, _links));
+                            MainWindow.Transactions.Add(new Transact(IE, this.tboxName.Text, num, Convert.ToDateTime(this.dpDate.SelectedDate), cat, _subcat, acc, this.tboxNote.Text, 0, Convert.ToBoolean(imgReminderC.Visibility == Visibility.Visible), payee, "", BoolToString2(imgVoidC.Visibility == Visibility.Visible, imgShowC.Visibility == Visibility.Visible), "", "", "", attachments, _links));
                             if (this.cboxTransfer.IsChecked.HasValue && this.cboxTransfer.IsChecked.Value && this.cboxTransfer.Visibility == Visibility.Visible)
                             {
                                 // The counterpart goes to the destination account with the same
                                 // name, amount, date and category, but with no attachments or
                                 // links.
-                                MainWindow.Transactions.Add(new Transact(IETo, this.tboxName.Text, Convert.ToDecimal(num), Convert.ToDateTime(this.dpDate.SelectedDate), cat, _subcat, accTo, this.tboxNote.Text, 0, Convert.ToBoolean(imgReminderC.Visibility == Visibility.Visible), payee, "", "", "", "", "", new ObservableCollection<AttachedFile>(), new ObservableCollection<Links>()));
+                                MainWindow.Transactions.Add(new Transact(IETo, this.tboxName.Text, num, Convert.ToDateTime(this.dpDate.SelectedDate), cat, _subcat, accTo, this.tboxNote.Text, 0, Convert.ToBoolean(imgReminderC.Visibility == Visibility.Visible), payee, "", "", "", "", "", new ObservableCollection<AttachedFile>(), new ObservableCollection<Links>()));
                             }
 
                             MainWindow.NeedDocumentSave = true;

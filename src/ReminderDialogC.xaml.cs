@@ -777,7 +777,7 @@ namespace obbevan
                     {
                         foreach (TransConnection item2 in TransConn)
                         {
-                            if ((decimal)item == item2.List)
+                            if (item == item2.List)
                             {
                                 // The reminder is cleared only for transactions whose RTransNo is
                                 // 0. Rows with any other value keep their flag.

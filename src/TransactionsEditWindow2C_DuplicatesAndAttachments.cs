@@ -58,7 +58,7 @@ namespace obbevan {
 				// (Trans). Only entries with RTransNo 0 are counted here and copied below.
 				foreach (int i in selectedIndices) {
 					foreach (TransConnection tc in TransConn) {
-						if ((decimal)i == tc.List && (MainWindow.Transactions[tc.Trans].RTransNo == 0)) {
+						if (i == tc.List && (MainWindow.Transactions[tc.Trans].RTransNo == 0)) {
 							if (MainWindow.Transactions[tc.Trans].Remind)
 								tempReminds++;
 							if (StringToBool(MainWindow.Transactions[tc.Trans].StrforBool, 0))
@@ -92,7 +92,7 @@ namespace obbevan {
 
 					foreach (int i in selectedIndices) {
 						foreach (TransConnection tc in TransConn) {
-							if ((decimal)i == tc.List && (MainWindow.Transactions[tc.Trans].RTransNo == 0)) {
+							if (i == tc.List && (MainWindow.Transactions[tc.Trans].RTransNo == 0)) {
 								ocAF = new ObservableCollection<AttachedFile>();
 								foreach (AttachedFile af in MainWindow.Transactions[tc.Trans].AttachedFiles) { //clone
 									ocAF.Add(af);
@@ -287,7 +287,7 @@ namespace obbevan {
 				GetSelectedIndicesEvent();
 				foreach (int i in selectedIndicesEvent) {
 					foreach (TransConnection tc in EventConn) {
-						if ((decimal)i == tc.List) {
+						if (i == tc.List) {
 							// Inserts a copy of the event at its own index, so the original moves one
 							// place down and the copy is a separate object.
 							MainWindow.Events.Insert(tc.Trans, new Event(
@@ -322,7 +322,7 @@ namespace obbevan {
 				GetSelectedIndicesEvent();
 				foreach (int i in selectedIndicesEvent) {
 					foreach (TransConnection tc in EventConn) {
-						if ((decimal)i == tc.List) {
+						if (i == tc.List) {
 							// The copy keeps the source's time of day but takes today's date. For
 							// example, an event at 14:30:00 becomes today at 14:30:00.
 							MainWindow.Events.Add(new Event(
@@ -356,7 +356,7 @@ namespace obbevan {
 				GetSelectedIndicesEvent();
 				foreach (int i in selectedIndicesEvent) {
 					foreach (TransConnection tc in EventConn) {
-						if ((decimal)i == tc.List) {
+						if (i == tc.List) {
 							MainWindow.Events.Add(new Event(
 								MainWindow.Events[tc.Trans].Subject,
 								new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day, MainWindow.Events[tc.Trans].Date_Time.Hour, MainWindow.Events[tc.Trans].Date_Time.Minute, MainWindow.Events[tc.Trans].Date_Time.Second).AddDays(-1),
@@ -395,7 +395,7 @@ namespace obbevan {
 					GetSelectedIndicesEvent();
 					foreach (int i in selectedIndicesEvent) {
 						foreach (TransConnection tc in EventConn) {
-							if ((decimal)i == tc.List) {
+							if (i == tc.List) {
 								MainWindow.Events.Add(new Event(
 									MainWindow.Events[tc.Trans].Subject,
 									new DateTime(duplicateSpecDate.Year, duplicateSpecDate.Month, duplicateSpecDate.Day, MainWindow.Events[tc.Trans].Date_Time.Hour, MainWindow.Events[tc.Trans].Date_Time.Minute, MainWindow.Events[tc.Trans].Date_Time.Second),
