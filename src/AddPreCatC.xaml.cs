@@ -659,27 +659,27 @@ namespace obbevan
             //wyszukaj id i text
 
             int first = -1;
-            int text = -1;
-            int text2 = -1;
+            int firstQuote = -1;
+            int lastQuote = -1;
             int nr = 0;
             foreach (string line in content)
             {
                 nr++;
                 first = line.IndexOf(' ');
-                text = line.IndexOf('"');
-                text2 = line.LastIndexOf('"');
+                firstQuote = line.IndexOf('"');
+                lastQuote = line.LastIndexOf('"');
                 // The id is everything before the first space; the text is everything between the
                 // first and the last double quote, so inner quotes stay. 1103 "Add" gives key 1103
                 // and value Add. Lines with no space or fewer than two quotes are ignored.
-                if ((first != -1) && (text != -1) && (text2 != -1) && (text != text2))
+                if ((first != -1) && (firstQuote != -1) && (lastQuote != -1) && (firstQuote != lastQuote))
                 {
-                    string idstr = line.Remove(0, text + 1);
-                    text2 = idstr.LastIndexOf('"');
+                    string idstr = line.Remove(0, firstQuote + 1);
+                    lastQuote = idstr.LastIndexOf('"');
                     try
                     {
                         // Dictionary.Add throws ArgumentException on an existing key. The first
                         // value is kept and one warning is shown per duplicate.
-                        Lang.Add(line.Remove(first, line.Length - first), idstr.Remove(text2, idstr.Length - text2));
+                        Lang.Add(line.Remove(first, line.Length - first), idstr.Remove(lastQuote, idstr.Length - lastQuote));
                     }
                     catch (ArgumentException)
                     {
