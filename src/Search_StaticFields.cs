@@ -32,8 +32,8 @@ namespace obbevan
         public static bool duplicateSpecOK = false;
 
         /// <summary>
-        /// The duplicate flags are static fields that start false; nothing in this class sets or
-        /// reads them.
+        /// The duplicate flags are static fields that start false. DuplicateSpecC sets them when
+        /// its OK is pressed, and the duplicate handlers of this class read them.
         /// </summary>
         public static bool duplicateRemind = false;
 
