@@ -453,14 +453,7 @@ namespace obbevan
             }
             catch
             {
-                string sno = "Unable to access the";
-                string sfile = "file.";
-                string n = "Warning";
-                string snn = ""; string skk = ""; string sm = "";
-                if (MainWindow.Lang.TryGetValue("1735", out snn)) sno = snn;
-                if (MainWindow.Lang.TryGetValue("1737", out skk)) sfile = skk;
-                if (MainWindow.Lang.TryGetValue("9800", out sm)) n = sm;
-                Microsoft.Windows.Controls.MessageBox.Show(sno + " " + fileName + " " + sfile, n, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+                ShowFileAccessWarning(fileName);
             }
             needUpdate = false;
             //
@@ -475,6 +468,22 @@ namespace obbevan
             Limits.RemoveAt(Limits.Count - 1);
             Recurrences.RemoveAt(Recurrences.Count - 1);
             Events.RemoveAt(Events.Count - 1);
+        }
+
+        /// <summary>
+        /// Tells that fileName could not be written, in the words mmOpenSample_Click uses for a
+        /// missing sample.
+        /// </summary>
+        private void ShowFileAccessWarning(string fileName)
+        {
+            string sno = "Unable to access the";
+            string sfile = "file.";
+            string n = "Warning";
+            string snn = ""; string skk = ""; string sm = "";
+            if (MainWindow.Lang.TryGetValue("1735", out snn)) sno = snn;
+            if (MainWindow.Lang.TryGetValue("1737", out skk)) sfile = skk;
+            if (MainWindow.Lang.TryGetValue("9800", out sm)) n = sm;
+            Microsoft.Windows.Controls.MessageBox.Show(sno + " " + fileName + " " + sfile, n, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
         }
 
         /// <summary>

@@ -874,14 +874,7 @@ namespace obbevan
             }
             catch
             {
-                string sno = "Unable to access the";
-                string sfile = "file.";
-                string n = "Warning";
-                string snn = ""; string skk = ""; string sm = "";
-                if (MainWindow.Lang.TryGetValue("1735", out snn)) sno = snn;
-                if (MainWindow.Lang.TryGetValue("1737", out skk)) sfile = skk;
-                if (MainWindow.Lang.TryGetValue("9800", out sm)) n = sm;
-                Microsoft.Windows.Controls.MessageBox.Show(sno + " " + fileName + " " + sfile, n, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+                ShowFileAccessWarning(fileName);
             }
 
             needUpdate = false;
