@@ -1190,8 +1190,8 @@ namespace obbevan
                                     tCategory = "";
                                 }
 
-                                // Priority 0 stands for differing priorities, so a shared priority
-                                // of 0 is not selected in the box.
+                                // Priority 0 stands for differing priorities, shown as the blank
+                                // entry, so each event keeps its own.
                                 if (tPriority != MainWindow.Events[t.Trans].Priority)
                                 {
                                     tPriority = 0;
@@ -1224,10 +1224,7 @@ namespace obbevan
                     cmbCategory1.SelectedValue = tCategory;
                 }
 
-                if (tPriority != 0)
-                {
-                    cboxPriority.SelectedIndex = tPriority;
-                }
+                cboxPriority.SelectedIndex = tPriority;
 
                 cmbWhere.Text = tWhere;
                 tboxNote1.Text = tNote;
