@@ -777,9 +777,9 @@ namespace obbevan
                                     }
 
                                     string placewhere1 = "";
-                                    if (cmbWhere.SelectedValue != null)
+                                    if (cmbWhere.Text != null)
                                     {
-                                        placewhere1 = cmbWhere.SelectedValue.ToString();
+                                        placewhere1 = cmbWhere.Text;
                                     }
                                     if (!IsEventWhereModified)
                                     {
