@@ -934,9 +934,9 @@ namespace obbevan
         private void btnCalReduce_Click(object sender, RoutedEventArgs e)
         {
             //reduce the calendar
-            //rowheight; "-" only undoes "+", so no reduction below zoom 0
-            if (calendarZoom <= 0) return;
-            pfCalendar.Height = pfCalendar.ActualHeight - ((pfCalendar.ActualHeight - 20) / (pfCalendar.calendarNumberofWeek + calendarZoom - 1));
+            //rowheight; "-" is the exact inverse of the last "+", so no reduction below zoom 0
+            if (calendarZoom <= 0 || pfCalendar.calendarNumberofWeek - calendarZoom + 1 <= 0) return;
+            pfCalendar.Height = pfCalendar.ActualHeight - ((pfCalendar.ActualHeight - 20) / (pfCalendar.calendarNumberofWeek - calendarZoom + 1));
             //remember minus zoom
             calendarZoom = calendarZoom - 1;
         }
