@@ -776,11 +776,7 @@ namespace obbevan
                                         priority1 = priority2;
                                     }
 
-                                    string placewhere1 = "";
-                                    if (cmbWhere.Text != null)
-                                    {
-                                        placewhere1 = cmbWhere.Text;
-                                    }
+                                    string placewhere1 = cmbWhere.Text;
                                     if (!IsEventWhereModified)
                                     {
                                         if (placewhere1 != "")
