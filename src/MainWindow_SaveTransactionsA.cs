@@ -300,8 +300,8 @@ namespace obbevan
             {
                 t1.Clear();
                 r1.Clear();
-                // l12 and l13 both come from IBalance. They fill the initial-balance and
-                // minimum-balance arguments, so with the flag set both become 1.
+                // l12 and l13 fill the initial-balance and minimum-balance arguments. Both follow
+                // the initial-balance flag, so with the flag set both become 1.
                 string l11="", l12="", l13="", l14="";
                 if (cboxAccountDescription)
                 {
@@ -325,7 +325,7 @@ namespace obbevan
                 }
                 else
                 {
-                    l13 = Acc.IBalance.ToString();
+                    l13 = Acc.MinBalance.ToString();
                 }
                 if (cboxAccountNotes)
                 {
@@ -659,30 +659,30 @@ namespace obbevan
                             wr.Write(TrA.Date.Month);
                             wr.Write(TrA.Date.Day);
 
-                            // s11 to s19 are declared once for the whole method and are only
-                            // reassigned when the field is not null.
-                            if (TrA.Category != null) s11 = TrA.Category;
+                            // s11 to s19 are declared once for the whole method and are set for
+                            // each record; a null field is written as an empty string.
+                            s11 = TrA.Category ?? "";
                             wr.Write(EnPW(s11, false));
-                            if (TrA.SubCategory != null) s12 = TrA.SubCategory;
+                            s12 = TrA.SubCategory ?? "";
                             wr.Write(EnPW(s12, false));
                             wr.Write(EnPW(TrA.Account, false));
-                            if (TrA.Note != null) s13 = TrA.Note;
+                            s13 = TrA.Note ?? "";
                             wr.Write(EnPW(s13, false));
                             wr.Write(TrA.RTransNo);
                             wr.Write(Convert.ToBoolean(TrA.Remind));
-                            if (TrA.Payee != null) s14 = TrA.Payee;
+                            s14 = TrA.Payee ?? "";
                             wr.Write(EnPW(s14, false));
-                            if (TrA.Spender != null) s15 = TrA.Spender;
+                            s15 = TrA.Spender ?? "";
                             wr.Write(EnPW(s15, false));
-                            if (TrA.StrforBool != null) s16 = TrA.StrforBool;
+                            s16 = TrA.StrforBool ?? "";
                             // StrforBool is written without EnPW, unlike the other transaction
                             // strings.
                             wr.Write(s16);
-                            if (TrA.Tag1 != null) s17 = TrA.Tag1;
+                            s17 = TrA.Tag1 ?? "";
                             wr.Write(EnPW(s17, false));
-                            if (TrA.Tag2 != null) s18 = TrA.Tag2;
+                            s18 = TrA.Tag2 ?? "";
                             wr.Write(EnPW(s18, false));
-                            if (TrA.Tag3 != null) s19 = TrA.Tag3;
+                            s19 = TrA.Tag3 ?? "";
                             wr.Write(EnPW(s19, false));
                             if (TrA.AttachedFiles != null)
                             {
@@ -754,26 +754,26 @@ namespace obbevan
                             wr.Write(DateTime.Today.Year);
                             wr.Write(DateTime.Today.Month);
                             wr.Write(DateTime.Today.Day);
-                            if (Rec.BTrans.Category != null) s11 = Rec.BTrans.Category;
+                            s11 = Rec.BTrans.Category ?? "";
                             wr.Write(EnPW(s11, false));
-                            if (Rec.BTrans.SubCategory != null) s12 = Rec.BTrans.SubCategory;
+                            s12 = Rec.BTrans.SubCategory ?? "";
                             wr.Write(EnPW(s12, false));
                             wr.Write(EnPW(Rec.BTrans.Account, false));
-                            if (Rec.BTrans.Note != null) s13 = Rec.BTrans.Note;
+                            s13 = Rec.BTrans.Note ?? "";
                             wr.Write(EnPW(s13, false));
                             wr.Write(Rec.BTrans.RTransNo);
                             wr.Write(Convert.ToBoolean(Rec.BTrans.Remind));
-                            if (Rec.BTrans.Payee != null) s14 = Rec.BTrans.Payee;
+                            s14 = Rec.BTrans.Payee ?? "";
                             wr.Write(EnPW(s14, false));
-                            if (Rec.BTrans.Spender != null) s15 = Rec.BTrans.Spender;
+                            s15 = Rec.BTrans.Spender ?? "";
                             wr.Write(EnPW(s15, false));
-                            if (Rec.BTrans.StrforBool != null) s16 = Rec.BTrans.StrforBool;
+                            s16 = Rec.BTrans.StrforBool ?? "";
                             wr.Write(s16);
-                            if (Rec.BTrans.Tag1 != null) s17 = Rec.BTrans.Tag1;
+                            s17 = Rec.BTrans.Tag1 ?? "";
                             wr.Write(EnPW(s17, false));
-                            if (Rec.BTrans.Tag2 != null) s18 = Rec.BTrans.Tag2;
+                            s18 = Rec.BTrans.Tag2 ?? "";
                             wr.Write(EnPW(s18, false));
-                            if (Rec.BTrans.Tag3 != null) s19 = Rec.BTrans.Tag3;
+                            s19 = Rec.BTrans.Tag3 ?? "";
                             wr.Write(EnPW(s19, false));
                             if (Rec.BTrans.AttachedFiles != null)
                             {
