@@ -376,6 +376,7 @@ namespace obbevan
 			this.dpIDate.SelectedDate = DateTime.Today;
 			this.dpIDate.DisplayDate = DateTime.Today;
 			this.tboxIBalance.Text = "0";
+			this.tboxMinBalance.Text = "0";
 			this.tboxNote.Text = "";
 			this.tboxName.Focus();
 			this.btnSave.IsEnabled = true;
@@ -539,6 +540,7 @@ namespace obbevan
 			}
 			decimal iBalanceValue = 0;
 			decimal minBalanceValue = 0;
+			Decimal.TryParse(this.tboxMinBalance.Text, out minBalanceValue);
 			if (Decimal.TryParse(this.tboxIBalance.Text, out iBalanceValue))
 			{
 				if (this.lviewAccounts.SelectedIndex != -1)
@@ -626,6 +628,7 @@ namespace obbevan
 				this.tboxName.Text = MainWindow.Accounts[this.lviewAccounts.SelectedIndex].Name;
 				this.dpIDate.SelectedDate = MainWindow.Accounts[this.lviewAccounts.SelectedIndex].IDate;
 				this.tboxIBalance.Text = MainWindow.Accounts[this.lviewAccounts.SelectedIndex].IBalance.ToString();
+				this.tboxMinBalance.Text = MainWindow.Accounts[this.lviewAccounts.SelectedIndex].MinBalance.ToString();
 				this.tboxNote.Text = MainWindow.Accounts[this.lviewAccounts.SelectedIndex].Note;
 				// Fill local attachments list on the formery stored.
 				if (MainWindow.Accounts[this.lviewAccounts.SelectedIndex].AttachedFiles != null)
